@@ -1,0 +1,95 @@
+/// <summary>
+/// MENU is -1, so READY takes 0, the default value.
+/// </summary>
+public enum GAMEPLAYSTATE
+{
+    MENU = -1,
+    READY = 0,
+    OBSTACLE = 1,
+    OVERVIEW = 2,
+    STEERING = 3,
+    SIMULATING = 4,
+    ENDGAME = 5
+}
+
+public enum SCORETYPE
+{
+    DAMAGE = 0,
+    BREAK,
+    AIR,
+    TEAR,
+    FLIP,
+    VEHICLE
+}
+
+public enum SHOPTYPE 
+{ 
+    LEVEL = 0, 
+    CHARACTER, 
+    VEHICLE,
+    PROP
+}
+
+public enum VEHICLETYPE
+{
+    NOVEHICLE = 0,
+    WHEELCHAIR,
+    BED,
+    TABLE,
+    SHOPCART,
+    TRUCK,
+    TUKTUK,
+    SCOOTER,
+    MOTOBIKE,
+    TROLLEY,
+    ROLLER,
+    CRANE,
+}
+
+public enum CAMERAFOLLOWTYPE
+{
+    MAPOVERVIEW = -2,
+    OBSTACLES=-1,
+    STICKMAN = 0,
+    FIRSTPERSON = 1,
+    CINEMATIC = 2
+}
+/// <summary>
+/// Numbering starts at 1 and later members count up, so inserting one renumbers the rest.
+/// </summary>
+public enum GOALTYPE
+{
+    SCORE = 1,
+    BONE,
+    FLIP,
+    AIR,
+    VEHICLEPART,
+    WITHOUTVEHICLE,
+    VELOCITY,
+    TNT,
+    ARROW,
+    SAW,
+    ALIVE,
+    METER
+}
+public enum SLOT_TYPE
+{
+    COIN=0,
+    CHARACTER,
+    VEHICLE,
+    PROP,
+    MAP,
+}
+public enum DAILYGOAL
+{
+    BREAKBONE = 0,
+    MAKEFLIP,
+    HOLDAIR,
+    BREAKVEHICLE,
+    USEPROP,
+    EXPLODETNT,
+    HITARROW,
+    HITSAW,
+    UNLOCKMAP,
+    BUYCOIN,
+}

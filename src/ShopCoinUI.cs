@@ -1,0 +1,93 @@
+using UnityEngine;
+using SimpleJSON;
+using System.Collections.Generic;
+
+public class ShopCoinUI : GameUI {
+	[SerializeField]
+	UILabel lbCoin;
+	int currentCoinOnUi;
+
+	int step_ChangeCoin;
+	public ShopCoinItem[] packs;
+	private float changeVisualTime = 0.2f;
+	// Use this for initialization
+	void Start () {
+		GameData.instance.OnChangeCoin += OnChangeCoin;
+		OnChangeCoin(GameData.instance.Coin);
+		RebindPack();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (currentCoinOnUi != GameData.instance.Coin) {
+			// Lerp clamps t to 0..1, so the label moves a fraction of the gap each frame. Going
+			// from 0 to 100 with step 500 at 0.016 s gives t = 0.08 and a label of 8.
+			float t = Mathf.Abs((step_ChangeCoin*Time.deltaTime) / (GameData.instance.Coin - currentCoinOnUi));
+			int c = (int)Mathf.Lerp(currentCoinOnUi, GameData.instance.Coin, t);
+			ShowCoinLabel(c);
+		}
+	}
+
+	public new void Show() {
+		base.Show();
+	}
+
+	public void RebindPack() {
+		for (int i = 0; i < packs.Length; i++) {
+			// itemsCoin must have at least packs.Length entries, matched by index.
+			JSONNode node = GameData.instance.itemsCoin[i];
+			int amount = node["ingameamount"].AsInt;
+			float price = node["price"].AsFloat;
+			packs[i].SetItem(price, amount, this);
+		}
+	}
+
+	public void BindPackFromAPI(JSONArray packlist) {
+		for (int i = 0; i < packs.Length; i++) {
+			JSONNode node = packlist[i];
+			int amount = node["ingameamount"].AsInt;
+			float price = node["price"].AsFloat;
+			packs[i].SetItem(price, amount, this);
+		}
+	}
+
+	void ShowCoinLabel(int amount) {
+		lbCoin.text = string.Empty+amount;
+		currentCoinOnUi = amount;
+	}
+
+	void OnChangeCoin(int amount) {
+		// A zero difference gives step 1, since Mathf.Sign(0) is 1, so step is never zero.
+		step_ChangeCoin = (amount - currentCoinOnUi)*5;
+		if (Mathf.Abs(step_ChangeCoin) < 1) {
+			step_ChangeCoin = (int)Mathf.Sign(step_ChangeCoin);
+		}
+		lbCoin.GetComponent<TweenScale>().ResetToBeginning();
+		lbCoin.GetComponent<TweenScale>().PlayForward();
+	}
+	
+	public void PurchaseCoin(ShopCoinItem triggerpack, int id, int ingameamount,float price) {
+		PurchaseInappHandler.IntEvent itemPurchased = new PurchaseInappHandler.IntEvent();
+		itemPurchased.AddListener(callinitpurchase);
+		PurchaseInappHandler.instance.Purchase(itemPurchased, triggerpack,id, ingameamount);
+	}
+
+	public void callinitpurchase(ShopCoinItem triggerpack, int id, int ingameamount) {
+		// The first purchase of a pack id pays double, so 1000 becomes 2000. The id is then
+		// recorded and the list is assigned back through the property.
+		if (!GameData.instance.buycoinforthefirsttime.Contains(id)) {
+			ingameamount = ingameamount * 2;
+			List<int> lis = GameData.instance.buycoinforthefirsttime;
+			lis.Add(id);
+			GameData.instance.buycoinforthefirsttime = lis;
+			triggerpack.saleIcon.SetActive(false);
+		}
+		GameData.instance.Coin += ingameamount;
+		GameData.instance.AddDailyGoal(DAILYGOAL.BUYCOIN, 1);
+	}
+
+	public void playTween() {
+		lbCoin.GetComponent<TweenScale>().ResetToBeginning();
+		lbCoin.GetComponent<TweenScale>().PlayForward();
+	}
+}
