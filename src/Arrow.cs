@@ -68,17 +68,17 @@ public class Arrow : MonoBehaviour
 
 	public void PlayShootSound()
 	{
-		if (GameConfig.instance.playSound)
+		if (GameConfig.Instance.sound)
 		{
-			asrc.PlayOneShot(shootClip, GameData.instance.VOLUME_3D_MULTIPLIER * 0.5f);
+			asrc.PlayOneShot(shootClip, GameData.Instance.VOLUME_3D_MULTIPLIER * 0.5f);
 		}
 	}
 
 	public void PlayHitSound()
 	{
-		if (GameConfig.instance.playSound)
+		if (GameConfig.Instance.sound)
 		{
-			asrc.PlayOneShot(hitClip, GameData.instance.VOLUME_3D_MULTIPLIER * 0.25f);
+			asrc.PlayOneShot(hitClip, GameData.Instance.VOLUME_3D_MULTIPLIER * 0.25f);
 		}
 	}
 
@@ -125,9 +125,9 @@ public class Arrow : MonoBehaviour
 					// Damage is half the force, e.g. force 150 gives 75.
 					component3.DirectDamage((int)(_force * _forceMultiplier * 0.5f));
 					target.attachedRigidbody.AddForce(base.transform.forward * 5f * _force);
-					GameplayController.gameControl.AddGoal(1f, GOALTYPE.ARROW);
-					GameplayController.gameControl.RungRungRung();
-					GameData.instance.AddDailyGoal(DAILYGOAL.HITARROW, 1);
+					GameplayController.instance.AddGoal(1f, GOALTYPE.ARROW);
+					GameplayController.instance.RungRungRung();
+					GameData.Instance.AddDailyGoal(DAILYGOAL.HITARROW, 1);
 				}
 			}
 		}

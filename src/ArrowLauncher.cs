@@ -30,7 +30,7 @@ public class ArrowLauncher : Prop
 
 	private void OnTriggerEnter(Collider col)
 	{
-		if (_allow && GameplayController.gameControl._state == GAMEPLAYSTATE.SIMULATING)
+		if (_allow && GameplayController.instance.gameplayState == GAMEPLAYSTATE.SIMULATING)
 		{
 			// Clears the list before the burst without destroying anything, so arrows tracked so
 			// far are no longer cleaned up by ClearList.

@@ -35,7 +35,7 @@ public class ArrowRain : MonoBehaviour
 
 	private void OnTriggerEnter(Collider col)
 	{
-		if (_allow && GameplayController.gameControl._state == GAMEPLAYSTATE.SIMULATING)
+		if (_allow && GameplayController.instance.gameplayState == GAMEPLAYSTATE.SIMULATING)
 		{
 			_launchedArrow.Clear();
 			DollPart dollPart = col.gameObject.GetComponent<DollPart>();

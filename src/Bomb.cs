@@ -49,8 +49,8 @@ public class Bomb : MonoBehaviour
 		}
 		// Marks exploded first so the chain reaction below cannot re-enter this bomb.
 		DisableIt();
-		_radbmSrc.Play(GameData.instance.VOLUME_3D_MULTIPLIER);
-		GameplayController.gameControl.RungRungRung();
+		_radbmSrc.Play(GameData.Instance.VOLUME_3D_MULTIPLIER);
+		GameplayController.instance.RungRungRung();
 		UnityEngine.Object.FindObjectOfType<CameraShake>().Shake(dmg, dur * 2f);
 		Collider[] array = Physics.OverlapSphere(base.transform.position, _range);
 		List<Rigidbody> list = new List<Rigidbody>();
@@ -75,9 +75,9 @@ public class Bomb : MonoBehaviour
 				item.AddExplosionForce(_exForce, base.transform.position, _range);
 			}
 		}
-		GameplayController.gameControl.ShowBlastParticle(base.transform.position);
-		GameplayController.gameControl.AddGoal(1f, GOALTYPE.TNT);
-		GameData.instance.AddDailyGoal(DAILYGOAL.EXPLODETNT, 1);
+		GameplayController.instance.ShowBlastParticle(base.transform.position);
+		GameplayController.instance.AddGoal(1f, GOALTYPE.TNT);
+		GameData.Instance.AddDailyGoal(DAILYGOAL.EXPLODETNT, 1);
 	}
 
 	private void DisableIt()

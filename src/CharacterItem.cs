@@ -1,6 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using UnityEngine.UI;
 
 /// <summary>
 /// One shop entry for a character. Video unlock progress is saved in PlayerPrefs under "charbuy"

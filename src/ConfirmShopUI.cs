@@ -29,7 +29,7 @@ public class ConfirmShopUI : GameUI
 
     bool CheckCoin(int price)
     {
-        return GameData.Instance.coin >= price;
+        return GameData.Instance.Coin >= price;
     }
 
     private void Yes()
@@ -37,7 +37,7 @@ public class ConfirmShopUI : GameUI
         // Coins are checked again because the balance may have changed since the dialog opened.
         if (CheckCoin(price))
         {
-            GameData.Instance.coin -= price;
+            GameData.Instance.Coin -= price;
             switch (shopType)
             {
                 case SHOPTYPE.LEVEL:
@@ -48,7 +48,7 @@ public class ConfirmShopUI : GameUI
                     lockGear.Add(shopId + ":0");
                     GameData.Instance.listLockGear = lockGear;
                     shopItem.GetComponent<ShopLevelItem>().Unlock();
-					GameplayController.Instance.PreGameUI.OpenLevel(shopItem.GetComponent<ShopLevelItem>().id, shopItem.GetComponent<ShopLevelItem>());
+					GameplayController.instance.PreGameUI.OpenLevel(shopItem.GetComponent<ShopLevelItem>().id, shopItem.GetComponent<ShopLevelItem>());
 					GameData.Instance.AddDailyGoal(DAILYGOAL.UNLOCKMAP, 1);
                     break;
                 case SHOPTYPE.CHARACTER:
@@ -56,21 +56,21 @@ public class ConfirmShopUI : GameUI
                     characters.Add(shopId);
                     GameData.Instance.unlockCharacter = characters;
                     shopItem.GetComponent<CharacterItem>().Unlock();
-                    GameplayController.Instance.GamingUI.UseCharacter(shopItem.GetComponent<CharacterItem>().id, shopItem.GetComponent<CharacterItem>());
+                    GameplayController.instance.GamingUI.UseCharacter(shopItem.GetComponent<CharacterItem>().id, shopItem.GetComponent<CharacterItem>());
                     break;
                 case SHOPTYPE.VEHICLE:
                     var vehicles = GameData.Instance.unlockVehicle;
                     vehicles.Add(shopId);
                     GameData.Instance.unlockVehicle = vehicles;
                     shopItem.GetComponent<VehicleItem>().Unlock();
-					GameplayController.Instance.GamingUI.UseVehicle(shopItem.GetComponent<VehicleItem>().id, shopItem.GetComponent<VehicleItem>());
+					GameplayController.instance.GamingUI.UseVehicle(shopItem.GetComponent<VehicleItem>().id, shopItem.GetComponent<VehicleItem>());
                     break;
                 case SHOPTYPE.PROP:
                     var props = GameData.Instance.unlockProp;
                     props.Add(shopId);
                     GameData.Instance.unlockProp = props;
                     shopItem.GetComponent<PropItem>().Unlock();
-                    GameplayController.Instance.GamingUI.UseProp(shopItem.GetComponent<PropItem>().id, shopItem.GetComponent<PropItem>());
+                    GameplayController.instance.GamingUI.UseProp(shopItem.GetComponent<PropItem>().id, shopItem.GetComponent<PropItem>());
                     break;
             }
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// One day in the daily reward list; its looks depend on its day compared with the current day.

@@ -33,7 +33,7 @@ public class EndgameUI : GameUI
     public GameObject dialog;
     private void Awake()
     {
-        gamePlayController = GameplayController.Instance;
+        gamePlayController = GameplayController.instance;
     }
 
     public void Show(PlayerScore playerScore, Goal oldGoal, float temp)
@@ -44,7 +44,7 @@ public class EndgameUI : GameUI
         // The coin reward is the total score divided by 50 with integer division, e.g. 2549 gives
         // 50 coins.
         coinx2 = playerScore.TotalScore/50;
-        var isHighscore = GameData.Instance.SaveMapBest(gamePlayController.currentMap.MapID, playerScore.TotalScore);
+        var isHighscore = GameData.Instance.SaveMapBest(gamePlayController.activeMap.MapID, playerScore.TotalScore);
         highScore.SetActive(isHighscore);
         highTweener.gameObject.SetActive(false);
         if (isHighscore)
@@ -66,13 +66,13 @@ public class EndgameUI : GameUI
         vehicleBreak.text = "0";
         tearBonus.text = "0";
         totalCoin.text = "0";
-        goalUI.SetUI(oldGoal.goalType, oldGoal.goalName, 0, oldGoal.goalTarget, oldGoal.coinReward);
+        goalUI.SetUI(oldGoal._type, oldGoal._goalString, 0, oldGoal._amount, oldGoal._reward);
         // labels and numbers are matched by index, so both arrays must keep the same order and
         // length.
         UILabel[] labels = new UILabel[]{damage, air, flip, breakbone, vehicleBreak, tearBonus, totalCoin};
         int[] numbers = new int[]{playerScore.DamageScore, playerScore.AirScore, playerScore.FlipScore, playerScore.BreakScore, playerScore.VehicleScore, playerScore.TearScore, coinx2};
         StartCoroutine(coroShowLabel(labels, numbers));
-        StartCoroutine(coroShowGoal(GameData.Instance.currentTotalScore, GameplayController.Instance.nextGoal.goalTarget));
+        StartCoroutine(coroShowGoal(temp, GameplayController.instance.CurrentGoal._amount));
         this.Show();
         ShowRateDialog();
     }
@@ -97,7 +97,7 @@ public class EndgameUI : GameUI
         }
         // Base coins are credited only after every label has finished counting, so leaving the
         // screen early through Again or ToMenu stops the coroutine before this line runs.
-        GameData.Instance.coin += coinx2;
+        GameData.Instance.Coin += coinx2;
         if (coinx2 > 0)
         {
             X2Button.SetActive(true);
@@ -107,7 +107,7 @@ public class EndgameUI : GameUI
             X2Button.SetActive(false);
 
         }
-        GameplayController.Instance.StopRecordGame();
+        GameplayController.instance.StopRecordGame();
         watchReplayButton.SetActive(true);
     }
 
@@ -121,36 +121,36 @@ public class EndgameUI : GameUI
             goalUI.TweenGoal(curr, target);
             yield return new WaitForFixedUpdate();
         } while (curr < total);
-        if (GameplayController.Instance.CheckGoalStatus())
+        if (GameplayController.instance.CheckGoalStatus())
         {
             // The goal reward is paid before LoadNewGoalData replaces nextGoal, so the reward
             // belongs to the goal just completed.
-            GameData.Instance.coin += GameplayController.Instance.nextGoal.coinReward;
+            GameData.Instance.Coin += GameplayController.instance.CurrentGoal._reward;
             yield return new WaitForSeconds(0.5f);
-            GameplayController.Instance.LoadNewGoalData();
-            Goal newGoal = GameplayController.Instance.nextGoal;
+            GameplayController.instance.LoadNewGoalData();
+            Goal newGoal = GameplayController.instance.CurrentGoal;
 
-            goalUI.SetUI(newGoal.goalType, newGoal.goalName, 0, newGoal.goalTarget, newGoal.coinReward);
+            goalUI.SetUI(newGoal._type, newGoal._goalString, 0, newGoal._amount, newGoal._reward);
         }
     }
 
     private void Again()
     {
         ShowAdmob.Instance.ShowInterstitial();
-        GameplayController.Instance.StopRecordGame();
+        GameplayController.instance.StopRecordGame();
         // Stops the counters and fireworks; any coins not yet credited are lost.
         StopAllCoroutines();
         gamePlayController.ResetSimulate(false);
-        GameplayController.Instance.PreGameUI.ShowBundleAgain(false);
+        GameplayController.instance.PreGameUI.ShowBundleAgain(false);
     }
 
     private void ToMenu()
     {
         ShowAdmob.Instance.ShowInterstitial();
-        GameplayController.Instance.StopRecordGame();
+        GameplayController.instance.StopRecordGame();
         StopAllCoroutines();
         gamePlayController.ShowUI(0, false);
-        GameplayController.Instance.PreGameUI.ShowBundleAgain(false);
+        GameplayController.instance.PreGameUI.ShowBundleAgain(false);
     }
 
     // ADS
@@ -158,7 +158,7 @@ public class EndgameUI : GameUI
     {
         UnityEngine.Events.UnityEvent someEvent = new UnityEngine.Events.UnityEvent();
         someEvent.AddListener(new UnityEngine.Events.UnityAction(this.callinitx2));
-        AdManager.Instance.ShowAd(someEvent, string.Empty);
+        ShowAdmob.Instance.ShowAd(someEvent);
     }
 
     /// <summary>
@@ -167,14 +167,14 @@ public class EndgameUI : GameUI
     /// </summary>
     public void callinitx2()
     {
-        GameData.Instance.coin += coinx2;
+        GameData.Instance.Coin += coinx2;
         totalCoin.text = string.Empty + coinx2 * 2;
         X2Button.SetActive(false);
     }
 
     public void WatchPrevEveryplay()
     {
-        GameplayController.Instance.ReplayPrevious();
+        GameplayController.instance.ReplayPrevious();
     }
 
     void showPhaohoa()
@@ -194,7 +194,7 @@ public class EndgameUI : GameUI
             game.transform.localPosition = new Vector3(UnityEngine.Random.Range(-500, 500),
             UnityEngine.Random.Range(-300, 300),
             0);
-            if (GameConfig.Instance.isSound)
+            if (GameConfig.Instance.sound)
             {
                 game.GetComponent<AudioSource>().volume = 1f;
             }
@@ -235,7 +235,7 @@ public class EndgameUI : GameUI
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.stuntgame");
         // Rate gives 1000 coins once, because IsRatedGame then blocks the dialog from showing
         // again.
-        GameData.Instance.coin += 1000;
+        GameData.Instance.Coin += 1000;
         IsRatedGame = true;
         dialog.SetActive(false);
     }

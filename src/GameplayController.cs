@@ -127,7 +127,7 @@ public class GameplayController : MonoBehaviour
             //Menu Show
             case 0:
                 isGameRecord = false;
-                if (GameConfig.config.music)
+                if (GameConfig.Instance.sound)
                 {
                     bgMusic.Play();
                 }
@@ -193,8 +193,8 @@ public class GameplayController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GData = GameData.myData;
-        config = GameConfig.config;
+        GData = GameData.Instance;
+        config = GameConfig.Instance;
         currentplayerscore = new PlayerScore();
         skyObject.SetActive(true);
         SpawnMap();
@@ -403,6 +403,7 @@ public class GameplayController : MonoBehaviour
     }
     void InitDoll()
     {
+        LoadPosePack();
         activeDoll.LoadPose();
     }
     /// <summary>
@@ -414,11 +415,11 @@ public class GameplayController : MonoBehaviour
         {
             return null;
         }
-        if ((PoseIndex < 0 || PoseIndex >= PoseArray.Count))
+        if ((config.MODEL_CURRENT_POSE < 0 || config.MODEL_CURRENT_POSE >= PoseArray.Count))
         {
             return null;
         }
-        return PoseArray[PoseIndex];
+        return PoseArray[config.MODEL_CURRENT_POSE];
     }
     public void NextPose()
     {
@@ -643,7 +644,7 @@ public class GameplayController : MonoBehaviour
     }
     public void RungRungRung()
     {
-        if (GameConfig.config.vibration)
+        if (GameConfig.Instance.vipple)
         {
             Handheld.Vibrate();
         }
@@ -771,7 +772,7 @@ public class GameplayController : MonoBehaviour
     /// </summary>
     public void AddGoal(float _add, GOALTYPE type)
     {
-        if (type == currenGoal.Type)
+        if (type == currenGoal._type)
         {
             GData.lastgoal += _add;
 
@@ -878,7 +879,7 @@ public class GameplayController : MonoBehaviour
     }
     public void ShowDustParticle(Vector3 _position)
     {
-        if (!config.particle)
+        if (!config.isParticleEffect)
         {
             return;
         }
@@ -889,7 +890,7 @@ public class GameplayController : MonoBehaviour
     }
     public void ShowGearParticle(Vector3 _position)
     {
-        if (!config.particle)
+        if (!config.isParticleEffect)
         {
             return;
         }
@@ -898,7 +899,7 @@ public class GameplayController : MonoBehaviour
     }
     public void ShowBlastParticle(Vector3 _position)
     {
-        if (!config.particle)
+        if (!config.isParticleEffect)
         {
             return;
         }
@@ -912,7 +913,7 @@ public class GameplayController : MonoBehaviour
         List<int> ownedlist = new List<int>();
         foreach (var map in ListMap)
         {
-            int prce = GData.FullMapData[map.MapID]["purchasetype"].AsInt;
+            int prce = GData.ListMap[map.MapID]["purchasetype"].AsInt;
             if (!GData.checkHasMap(map.MapID) && prce == 0)
             {
                 list.Add(map.MapID);
@@ -949,13 +950,13 @@ public class GameplayController : MonoBehaviour
         List<int> list = new List<int>();
         foreach (var doll in DollPool)
         {
-            int prce = GData.FullBodyData[doll.DollID]["purchasetype"].AsInt;
+            int prce = GData.ListCharactor[doll.DollID]["purchasetype"].AsInt;
             if (!GData.checkHasVehicle(doll.DollID) && prce == 0)
             {
                 list.Add(doll.DollID);
             }
         }
-        int max = GetMaxInt(GData.ownbody);
+        int max = GetMaxInt(GData.unlockCharacter);
         if (list.Count != 0)
         {
             foreach (var bd in list)
@@ -978,13 +979,13 @@ public class GameplayController : MonoBehaviour
         List<int> list = new List<int>();
         foreach (var vehi in VehiclePool)
         {
-            int prce = GData.FullVehicleData[vehi.VehicleID]["purchasetype"].AsInt;
+            int prce = GData.ListVehicle[vehi.VehicleID]["purchasetype"].AsInt;
             if (!GData.checkHasVehicle(vehi.VehicleID) && prce == 0)
             {
                 list.Add(vehi.VehicleID);
             }
         }
-        int max = GetMaxInt(GData.ownvehicle);
+        int max = GetMaxInt(GData.unlockVehicle);
         if (list.Count != 0)
         {
             foreach (var vh in list)

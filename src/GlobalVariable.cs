@@ -93,3 +93,17 @@ public enum DAILYGOAL
     UNLOCKMAP,
     BUYCOIN,
 }
+
+/// <summary>
+/// Ad unit ids (Google's sample test units) and the server feed address.
+/// </summary>
+public static class GlobalVariable
+{
+    public static string BANNER_ADS = "ca-app-pub-3940256099942544/6300978111";
+    public static string testinter = "ca-app-pub-3940256099942544/1033173712";
+    public static string OVER_ADS = "ca-app-pub-3940256099942544/1033173712";
+    public static string REWARD_ADS = "ca-app-pub-3940256099942544/5224354917";
+    public static bool testads = true;
+    // The host points this at a local file.
+    public static string FEED_URL = "http://localhost/feed.json";
+}

@@ -53,7 +53,7 @@ public class Goal
 			{
 				_amount = 50000f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalscore"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalscore"], _amount);
 			break;
 		case GOALTYPE.BONE:
 			_amount = 1 + rewardMultiplier;
@@ -61,7 +61,7 @@ public class Goal
 			{
 				_amount = 12f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalbreakbone"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalbreakbone"], _amount);
 			break;
 		case GOALTYPE.FLIP:
 			_amount = 1 + rewardMultiplier;
@@ -69,7 +69,7 @@ public class Goal
 			{
 				_amount = 10f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalflip"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalflip"], _amount);
 			break;
 		case GOALTYPE.AIR:
 			_amount = 2 + rewardMultiplier;
@@ -77,7 +77,7 @@ public class Goal
 			{
 				_amount = 15f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalair"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalair"], _amount);
 			break;
 		case GOALTYPE.VEHICLEPART:
 			_amount = 1 + rewardMultiplier;
@@ -85,7 +85,7 @@ public class Goal
 			{
 				_amount = 5f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalvehicle"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalvehicle"], _amount);
 			break;
 		case GOALTYPE.WITHOUTVEHICLE:
 			_amount = 500 + 150 * rewardMultiplier;
@@ -93,7 +93,7 @@ public class Goal
 			{
 				_amount = 10000f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalwovehicle"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalwovehicle"], _amount);
 			break;
 		case GOALTYPE.VELOCITY:
 			// Velocity goals are always instant whatever the caller passed, so they always get the
@@ -104,7 +104,7 @@ public class Goal
 			{
 				_amount = 100f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalvelo"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalvelo"], _amount);
 			break;
 		case GOALTYPE.TNT:
 			_amount = 1 + rewardMultiplier;
@@ -112,7 +112,7 @@ public class Goal
 			{
 				_amount = 10f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goaltnt"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goaltnt"], _amount);
 			break;
 		case GOALTYPE.ARROW:
 			_amount = 1 + rewardMultiplier;
@@ -120,7 +120,7 @@ public class Goal
 			{
 				_amount = 10f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalarrow"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalarrow"], _amount);
 			break;
 		case GOALTYPE.SAW:
 			_amount = 20 + 10 * rewardMultiplier;
@@ -128,7 +128,7 @@ public class Goal
 			{
 				_amount = 200f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalsaw"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalsaw"], _amount);
 			break;
 		case GOALTYPE.ALIVE:
 			_amount = 200 + 200 * rewardMultiplier;
@@ -136,7 +136,7 @@ public class Goal
 			{
 				_amount = 25000f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalalive"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalalive"], _amount);
 			break;
 		case GOALTYPE.METER:
 			_amount = 30 + 20 * rewardMultiplier;
@@ -144,13 +144,13 @@ public class Goal
 			{
 				_amount = 250f;
 			}
-			_goalString = string.Format(GameData.instance.usingLangPack["goalmove"], _amount);
+			_goalString = string.Format(GameData.Instance.usingLangPack["goalmove"], _amount);
 			break;
 		}
 		// Runs after the switch so the suffix also covers velocity goals forced to instant above.
 		if (_instant)
 		{
-			_goalString = _goalString + GameData.instance.usingLangPack["atonce"];
+			_goalString = _goalString + GameData.Instance.usingLangPack["atonce"];
 		}
 	}
 

@@ -40,7 +40,7 @@ public class Ground : MonoBehaviour
 			{
 				return;
 			}
-			GameplayController.gameControl.ShowDustParticle(point);
+			GameplayController.instance.ShowDustParticle(point);
 		}
 	}
 }

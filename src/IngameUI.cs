@@ -71,8 +71,8 @@ public class IngameUI : GameUI
     public void ShowGoalIngame()
     {
         Goal goal = gamelayManager.CurrentGoal;
-        goalUI.SetUI(goal.Type, goal.magnitude, 0, goal.targetNum, goal.htextNum);
-        OnGoalChange(goal, GameData.Instance.GoalCompletedDaily);
+        goalUI.SetUI(goal._type, goal._goalString, 0, goal._amount, goal._reward);
+        OnGoalChange(goal, GameData.Instance.apk);
     }
 
     void OnDestroy()
@@ -147,7 +147,7 @@ public class IngameUI : GameUI
             case GAMEPLAYSTATE.SIMULATING:
                 btnBack.gameObject.SetActive(false);
                 // The state button is offered during simulation only when a vehicle is spawned.
-                if (GameplayController.instance.CurrentVehicle != null)
+                if (GameplayController.instance.activeVehicle != null)
                     btnStateNow.gameObject.SetActive(true);
                 else
                     btnStateNow.gameObject.SetActive(false);
@@ -178,15 +178,15 @@ public class IngameUI : GameUI
     {
         // A tap closes the overview, ends steering, or, while placing obstacles, picks the
         // obstacle under the touch.
-        if (GameplayController.instance.GameplayState == GAMEPLAYSTATE.OVERVIEW)
+        if (GameplayController.instance.gameplayState == GAMEPLAYSTATE.OVERVIEW)
         {
             GameplayController.instance.HideMapOverview();
         }
-        else if (GameplayController.instance.GameplayState == GAMEPLAYSTATE.STEERING)
+        else if (GameplayController.instance.gameplayState == GAMEPLAYSTATE.STEERING)
         {
             GameplayController.instance.EndSteer();
         }
-        else if (GameplayController.instance.GameplayState == GAMEPLAYSTATE.OBSTACLE)
+        else if (GameplayController.instance.gameplayState == GAMEPLAYSTATE.OBSTACLE)
         {
             Ray ray = Camera.main.ScreenPointToRay(UICamera.lastTouchPosition);
             RaycastHit hit = new RaycastHit();
@@ -274,7 +274,7 @@ public class IngameUI : GameUI
 
             // Marks the spawned doll as the one in use and keeps its item so the mark can be moved
             // later.
-            if (_id == gamelayManager.CurrentDoll.DollID)
+            if (_id == gamelayManager.activeDoll.DollID)
             {
                 characterItem.isUsing.SetActive(true);
                 itemUsingStick = characterItem;
@@ -312,14 +312,14 @@ public class IngameUI : GameUI
         itemUsingStick.isUsing.SetActive(true);
 
         // Choosing the doll already spawned only closes the shop; there is nothing to respawn.
-        if (gamelayManager.CurrentDoll.DollID == id)
+        if (gamelayManager.activeDoll.DollID == id)
         {
             HideCharacters();
             return;
         }
 
         // The choice is saved to the config before spawning.
-        GameConfig.Instance.characterID = id;
+        GameConfig.Instance.MODEL_CURRENT_BODY = id;
         gamelayManager.SpawnDoll(id);
     }
 
@@ -361,9 +361,9 @@ public class IngameUI : GameUI
             vehicleItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasVehicle(_id), this, haveFreeCharacter, haveFreeVehicle);
 
             // With no vehicle spawned, the item with id 0 is marked as in use.
-            if (gamelayManager.CurrentVehicle != null)
+            if (gamelayManager.activeVehicle != null)
             {
-                if (_id == gamelayManager.CurrentVehicle.VehicleID)
+                if (_id == gamelayManager.activeVehicle.VehicleID)
                 {
                     vehicleItem.isUsing.SetActive(true);
                     itemUsingVehicle = vehicleItem;
@@ -411,7 +411,7 @@ public class IngameUI : GameUI
         
         // Only an existing vehicle with the same id skips the respawn; without a vehicle every
         // pick spawns.
-        if (gamelayManager.CurrentVehicle != null && id == gamelayManager.CurrentVehicle.VehicleID)
+        if (gamelayManager.activeVehicle != null && id == gamelayManager.activeVehicle.VehicleID)
         {
             HideVehicle();
             return;
@@ -520,6 +520,6 @@ public class IngameUI : GameUI
     /// </summary>
     private void OnGoalChange(Goal currGoal, float currentAmount)
     {
-        lbGoalAmount.text = currentAmount + "/" + currGoal.targetNum;
+        lbGoalAmount.text = currentAmount + "/" + currGoal._amount;
     }
 }

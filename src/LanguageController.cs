@@ -120,7 +120,7 @@ public class LanguageController : MonoBehaviour
 	{
 		// Reads the pack at Start, so labels do not follow a language change made later in the
 		// same scene.
-		setLanguage(GameData.instance.usingLangPack);
+		setLanguage(GameData.Instance.usingLangPack);
 	}
 
 	/// <summary>
@@ -130,61 +130,61 @@ public class LanguageController : MonoBehaviour
 	/// </summary>
 	private void setLanguage(JSONNode map)
 	{
-		play.Text = map["play"];
-		replay.Text = map["replay"];
-		moregames.Text = map["moregames"];
-		exit.Text = map["exit"];
-		sound.Text = map["sound"];
-		vibrate.Text = map["vibrate"];
-		slow.Text = map["slow"];
-		effect.Text = map["effect"];
-		score.Text = map["score"];
-		bestscore.Text = map["bestscore"];
-		dailybonus.Text = map["dailybonus"];
-		collect.Text = map["collect"];
-		levelselect.Text = map["levelselect"];
-		start.Text = map["start"];
+		play.text = map["play"];
+		replay.text = map["replay"];
+		moregames.text = map["moregames"];
+		exit.text = map["exit"];
+		sound.text = map["sound"];
+		vibrate.text = map["vibrate"];
+		slow.text = map["slow"];
+		effect.text = map["effect"];
+		score.text = map["score"];
+		bestscore.text = map["bestscore"];
+		dailybonus.text = map["dailybonus"];
+		collect.text = map["collect"];
+		levelselect.text = map["levelselect"];
+		start.text = map["start"];
 		// The field is lcamera but the key is camera.
-		lcamera.Text = map["camera"];
-		yes.Text = map["yes"];
-		no.Text = map["no"];
-		shop.Text = map["shop"];
-		specialbundle.Text = map["specialbundle"];
-		saleoff.Text = map["saleoff"];
-		youcanpurchaseonce.Text = map["youcanpurchaseonce"];
-		overview.Text = map["overview"];
-		character.Text = map["character"];
-		vehicle.Text = map["vehicle"];
-		pose.Text = map["pose"];
-		prop.Text = map["prop"];
-		dismount.Text = map["dismount"];
-		reset.Text = map["reset"];
-		ready.Text = map["ready"];
-		steer.Text = map["steer"];
-		clearprops.Text = map["clearprops"];
-		pause.Text = map["pause"];
-		resume.Text = map["resume"];
-		tolevel.Text = map["tolevel"];
-		tomenu.Text = map["tomenu"];
-		vehicleselect.Text = map["vehicleselect"];
-		characterselect.Text = map["characterselect"];
-		propselect.Text = map["propselect"];
-		dismountcomplete.Text = map["dismountcomplete"];
-		damagescore.Text = map["damagescore"];
-		airscore.Text = map["airscore"];
-		flipscore.Text = map["flipscore"];
-		bonebreakingscore.Text = map["bonebreakingscore"];
-		vehiclebreakingscore.Text = map["vehiclebreakingscore"];
-		dismemberscore.Text = map["dismemberscore"];
-		again.Text = map["again"];
-		eject.Text = map["eject"];
-		saleButton.Text = map["salebutton"];
-		giftButtonMenu.Text = map["giftmenu"];
-		lbliketitle.Text = map["liketitle"];
-		lbdesclike.Text = map["likedesc"];
-		lbrate.Text = map["ratenow"];
-		lblater.Text = map["ratelater"];
-		lbno.Text = map["neverrate"];
-		lbspinzz.Text = map["spinwin"];
+		lcamera.text = map["camera"];
+		yes.text = map["yes"];
+		no.text = map["no"];
+		shop.text = map["shop"];
+		specialbundle.text = map["specialbundle"];
+		saleoff.text = map["saleoff"];
+		youcanpurchaseonce.text = map["youcanpurchaseonce"];
+		overview.text = map["overview"];
+		character.text = map["character"];
+		vehicle.text = map["vehicle"];
+		pose.text = map["pose"];
+		prop.text = map["prop"];
+		dismount.text = map["dismount"];
+		reset.text = map["reset"];
+		ready.text = map["ready"];
+		steer.text = map["steer"];
+		clearprops.text = map["clearprops"];
+		pause.text = map["pause"];
+		resume.text = map["resume"];
+		tolevel.text = map["tolevel"];
+		tomenu.text = map["tomenu"];
+		vehicleselect.text = map["vehicleselect"];
+		characterselect.text = map["characterselect"];
+		propselect.text = map["propselect"];
+		dismountcomplete.text = map["dismountcomplete"];
+		damagescore.text = map["damagescore"];
+		airscore.text = map["airscore"];
+		flipscore.text = map["flipscore"];
+		bonebreakingscore.text = map["bonebreakingscore"];
+		vehiclebreakingscore.text = map["vehiclebreakingscore"];
+		dismemberscore.text = map["dismemberscore"];
+		again.text = map["again"];
+		eject.text = map["eject"];
+		saleButton.text = map["salebutton"];
+		giftButtonMenu.text = map["giftmenu"];
+		lbliketitle.text = map["liketitle"];
+		lbdesclike.text = map["likedesc"];
+		lbrate.text = map["ratenow"];
+		lblater.text = map["ratelater"];
+		lbno.text = map["neverrate"];
+		lbspinzz.text = map["spinwin"];
 	}
 }

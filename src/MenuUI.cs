@@ -53,6 +53,9 @@ public class MenuUI : GameUI {
         sprViple1.spriteName = GameConfig.Instance.vipple ? "vible" : "vible2";
         sprViple2.spriteName = GameConfig.Instance.vipple ? "vible" : "vible2";
 
+        sprSlow1.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
+        sprSlow2.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
+
         sprParticleEff1.spriteName = GameConfig.Instance.isParticleEffect ? "k1" : "k2";
         sprParticleEff2.spriteName = GameConfig.Instance.isParticleEffect ? "k1" : "k2";
 
@@ -235,7 +238,7 @@ public class MenuUI : GameUI {
 
     public void TakePrizeDaily(int day, int prize)
     {
-        GameData.Instance.GetMoney += prize;
+        GameData.Instance.Coin += prize;
         HideDaily();
     }
 
@@ -249,7 +252,7 @@ public class MenuUI : GameUI {
             // Pays every entry whose day equals the current one.
             if (_day == currentChamDaily)
             {
-                GameData.Instance.GetMoney += _reward;
+                GameData.Instance.Coin += _reward;
                 HideDaily();
             }
         }
@@ -298,7 +301,7 @@ public class MenuUI : GameUI {
                 ShopLevelItem shopLevelItem = Instantiate(mapItem, grShop.transform) as ShopLevelItem;
                 shopLevelItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasMap(_id),this, currentMapSaveFree, currentMapSaveOwner);
 
-                if (_id == gameplayController.CurrentMap.MapID)
+                if (_id == gameplayController.activeMap.MapID)
                 {
                     usingMap = shopLevelItem;
                     shopLevelItem.isUsing.SetActive(true);
@@ -348,7 +351,7 @@ public class MenuUI : GameUI {
     {
         Firebase.Analytics.FirebaseAnalytics.SetCurrentScreen("gameid " + id, "UnityPlayerActivity");
         // Picking the map that is already loaded starts the game.
-        if (gameplayController.CurrentMap.MapID == id)
+        if (gameplayController.activeMap.MapID == id)
         {
             StartGame();
             return;
@@ -356,12 +359,12 @@ public class MenuUI : GameUI {
         }
         // Checked before the config is overwritten; only a real map change triggers the overview
         // flyby.
-        bool setMapInspect = GameConfig.Instance.mapID != id;
-        GameConfig.Instance.mapID = id;
+        bool setMapInspect = GameConfig.Instance.MODEL_CURRENT_MAP != id;
+        GameConfig.Instance.MODEL_CURRENT_MAP = id;
         gameplayController.SpawnMap();
         gameplayController.OnActorChange();
         if(setMapInspect)
-            gameplayController.followplayer.ChangeCameraType(CAMERAFOLLOWTYPE.MAPOVERVIEW, gameplayController.CurrentMap.llInspectView.center);
+            gameplayController.followplayer.ChangeCameraType(CAMERAFOLLOWTYPE.MAPOVERVIEW, gameplayController.activeMap.llInspectView.center);
         if (usingMap != null)
             usingMap.isUsing.SetActive(false);
         usingMap = currentItem;

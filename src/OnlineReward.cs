@@ -57,8 +57,8 @@ public class OnlineReward : MonoBehaviour {
     }
     // Use this for initialization
     void Start() {
-        title.text = GameData.instance.usingLangPack["onlinetitle"].Value;
-        collectLabel.text = GameData.instance.usingLangPack["collect"].Value;
+        title.text = GameData.Instance.usingLangPack["onlinetitle"].Value;
+        collectLabel.text = GameData.Instance.usingLangPack["collect"].Value;
 
         DateTime temp = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
         // A stored day before today restarts progress at stage 0.
@@ -125,7 +125,7 @@ public class OnlineReward : MonoBehaviour {
         for (int i = temp + 1; i <= index; i++) {
             pr += prize[i];
         }
-        GameData.instance.Coin += pr;
+        GameData.Instance.Coin += pr;
         tempOStage.UpdateStage(index);
         Debug.Log("update ostage: " + index);
         ShowTime();

@@ -16,7 +16,7 @@ public class ShopCoinItem : MonoBehaviour {
 		shopUi = _shopUI;
 		// id comes from the inspector. The sale icon marks a pack not yet bought, whose first
 		// purchase pays double.
-		if (!GameData.instance.buycoinforthefirsttime.Contains(id))
+		if (!GameData.Instance.buycoinforthefirsttime.Contains(id))
 			saleIcon.SetActive(true);
 		else
 			saleIcon.SetActive(false);

@@ -12,18 +12,18 @@ public class ShopCoinUI : GameUI {
 	private float changeVisualTime = 0.2f;
 	// Use this for initialization
 	void Start () {
-		GameData.instance.OnChangeCoin += OnChangeCoin;
-		OnChangeCoin(GameData.instance.Coin);
+		GameData.Instance.OnChangeCoin += OnChangeCoin;
+		OnChangeCoin(GameData.Instance.Coin);
 		RebindPack();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		if (currentCoinOnUi != GameData.instance.Coin) {
+		if (currentCoinOnUi != GameData.Instance.Coin) {
 			// Lerp clamps t to 0..1, so the label moves a fraction of the gap each frame. Going
 			// from 0 to 100 with step 500 at 0.016 s gives t = 0.08 and a label of 8.
-			float t = Mathf.Abs((step_ChangeCoin*Time.deltaTime) / (GameData.instance.Coin - currentCoinOnUi));
-			int c = (int)Mathf.Lerp(currentCoinOnUi, GameData.instance.Coin, t);
+			float t = Mathf.Abs((step_ChangeCoin*Time.deltaTime) / (GameData.Instance.Coin - currentCoinOnUi));
+			int c = (int)Mathf.Lerp(currentCoinOnUi, GameData.Instance.Coin, t);
 			ShowCoinLabel(c);
 		}
 	}
@@ -35,7 +35,7 @@ public class ShopCoinUI : GameUI {
 	public void RebindPack() {
 		for (int i = 0; i < packs.Length; i++) {
 			// itemsCoin must have at least packs.Length entries, matched by index.
-			JSONNode node = GameData.instance.itemsCoin[i];
+			JSONNode node = GameData.Instance.itemsCoin[i];
 			int amount = node["ingameamount"].AsInt;
 			float price = node["price"].AsFloat;
 			packs[i].SetItem(price, amount, this);
@@ -75,15 +75,15 @@ public class ShopCoinUI : GameUI {
 	public void callinitpurchase(ShopCoinItem triggerpack, int id, int ingameamount) {
 		// The first purchase of a pack id pays double, so 1000 becomes 2000. The id is then
 		// recorded and the list is assigned back through the property.
-		if (!GameData.instance.buycoinforthefirsttime.Contains(id)) {
+		if (!GameData.Instance.buycoinforthefirsttime.Contains(id)) {
 			ingameamount = ingameamount * 2;
-			List<int> lis = GameData.instance.buycoinforthefirsttime;
+			List<int> lis = GameData.Instance.buycoinforthefirsttime;
 			lis.Add(id);
-			GameData.instance.buycoinforthefirsttime = lis;
+			GameData.Instance.buycoinforthefirsttime = lis;
 			triggerpack.saleIcon.SetActive(false);
 		}
-		GameData.instance.Coin += ingameamount;
-		GameData.instance.AddDailyGoal(DAILYGOAL.BUYCOIN, 1);
+		GameData.Instance.Coin += ingameamount;
+		GameData.Instance.AddDailyGoal(DAILYGOAL.BUYCOIN, 1);
 	}
 
 	public void playTween() {

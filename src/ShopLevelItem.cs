@@ -44,7 +44,7 @@ public class ShopLevelItem : MonoBehaviour {
 		purchasetype = _type;
 		isunlock = _isunlock;
 
-		lbName.text = GameData.instance.getLevelName(_id);
+		lbName.text = GameData.Instance.getLevelName(_id);
 
 		switch (_type) {
 			case 0:
@@ -93,7 +93,7 @@ public class ShopLevelItem : MonoBehaviour {
 			// Any purchase type other than 0 goes through a rewarded ad.
 			UnityEngine.Events.UnityEvent unityEvent = new UnityEngine.Events.UnityEvent();
 			unityEvent.AddListener(callsucessvideoadsunlockitem);
-			AdManager.instance.ShowAd(unityEvent, "");
+			ShowAdmob.Instance.ShowAd(unityEvent);
 			return;
 		}
 	}

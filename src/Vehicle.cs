@@ -32,7 +32,7 @@ public class Vehicle : MonoBehaviour
         // Looping is forced on so the engine sound lasts the whole round rather than a single clip
         // length.
         EngineRunAudio.audio.loop = true;
-        EngineRunAudio.Play(GameData.VOLUME_3D_MULTIPLIER);
+        EngineRunAudio.Play(GameData.Instance.VOLUME_3D_MULTIPLIER);
     }
 
     /// <summary>
@@ -64,7 +64,7 @@ public class Vehicle : MonoBehaviour
     {
         // With sound off the engine audio is stopped every physics step, so turning sound off
         // mid-round silences it at once.
-        if (!GameConfig.Instance.isSound)
+        if (!GameConfig.Instance.sound)
         {
             if (EngineRunAudio.audio.isPlaying)
             {

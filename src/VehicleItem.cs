@@ -1,10 +1,9 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// One shop entry for a vehicle. Video progress is saved under "vehiclebuy" plus the id.
 /// </summary>
-public class VehicleItem : MonoBehaviour
+public partial class VehicleItem : MonoBehaviour
 {
     private IngameUI ingameUI;
     public int id;
@@ -78,13 +77,13 @@ public class VehicleItem : MonoBehaviour
         SetSprite(GameData.Instance.const_language_items_key_1);
 
         transform.localScale = Vector3.one;
-        // The discount needs the id to match and _using to be true; freeChar holds the percent.
+        // The discount needs the sale id to match and the percent (vehicleId) to be above 0.
         // Example: 100 with 20 gives 80.
-        if (_id == vehicleId && _using)
+        if (_id == freeChar && vehicleId > 0)
         {
             saleIcon.SetActive(true);
-            lbSale.text = freeChar + "%";
-            price = Mathf.RoundToInt(price * (100 - freeChar) * 0.01f);
+            lbSale.text = vehicleId + "%";
+            price = Mathf.RoundToInt(price * (100 - vehicleId) * 0.01f);
             itemVehiclePrice.text = string.Empty + price;
         }
         else
@@ -107,18 +106,10 @@ public class VehicleItem : MonoBehaviour
             }
             else
             {
-                // Same per-tap video counting as CharacterItem.
-                int currentVideoWatch = PlayerPrefs.GetInt(PLAYERPREFSNAME, 0);
-                if (currentVideoWatch >= price)
-                {
-                    Unlock();
-                }
-                else
-                {
-                    currentVideoWatch += 1;
-                    PlayerPrefs.SetInt(PLAYERPREFSNAME, currentVideoWatch);
-                    UpdateVideoAmount();
-                }
+                // Types other than coins go through a rewarded ad, as in ShopLevelItem.
+                UnityEngine.Events.UnityEvent unityEvent = new UnityEngine.Events.UnityEvent();
+                unityEvent.AddListener(callsucessvideoadsunlockitem);
+                ShowAdmob.Instance.ShowAd(unityEvent);
             }
         }
     }

@@ -36,11 +36,11 @@ public class VehiclePart : GroundDetector
         // Forces up to 1.1e9 add nothing. Above that, each 1e7 adds 2, plus a quarter of the mass.
         // For example, 1.2e9 with mass 4 gives 10*2+1 = 21 and a score of 2100.
         var pointPower = Mathf.Clamp(breakForce/10000000 - 110, 0, float.MaxValue)*2+rigidbody.mass*0.25f;
-		GameplayController.Instance.AddGoal(1, GOALTYPE.VEHICLEPART);
+		GameplayController.instance.AddGoal(1, GOALTYPE.VEHICLEPART);
 		GameData.Instance.AddDailyGoal(DAILYGOAL.BREAKVEHICLE, 1);
-		GameplayController.Instance.AddScore(Mathf.RoundToInt(pointPower*100), SCORETYPE.VEHICLE, transform);
+		GameplayController.instance.AddScore(Mathf.RoundToInt(pointPower*100), SCORETYPE.VEHICLE, transform);
         BreakAudio.Play(pointPower);
         if (isStopCarAfterBreak) vehicle.Stop();
-		GameplayController.Instance.ShowGearParticle(transform.position);
+		GameplayController.instance.ShowGearParticle(transform.position);
     }
 }
