@@ -197,6 +197,11 @@ public static class Scene
                 }
                 Transform t = Child(f.Name, item ? null : parent);
                 value = type == typeof(GameObject) ? t : t.gameObject.AddComponent(type);
+                if (type == typeof(GameObject) && depth > 0)
+                {
+                    // A marker of an item (lock, sale, in use) shows as a blank sprite of its name.
+                    t.gameObject.AddComponent<UISprite>().spriteName = f.Name;
+                }
                 Extras(f.Name, value);
                 if (!(value is Transform))
                 {

@@ -1,37 +1,35 @@
 using UnityEngine;
 
 /// <summary>
-/// Jitters the local position for a while, then puts it back. Sits on the camera under the rig,
-/// so the rig's following does not fight it.
+/// Jitters the local position for a while. The jitter is added after the frame's moves and taken
+/// off again at the start of the next frame, so it also works on the following camera rig.
 /// </summary>
 public class CameraShake : MonoBehaviour
 {
     float amount;
     float timeLeft;
-    Vector3 origin;
+    Vector3 applied;
 
     public void Shake(float amount, float duration)
     {
-        if (timeLeft <= 0)
-        {
-            origin = transform.localPosition;
-        }
         this.amount = amount;
         timeLeft = duration;
     }
 
     void Update()
     {
+        transform.localPosition -= applied;
+        applied = Vector3.zero;
+    }
+
+    void LateUpdate()
+    {
         if (timeLeft <= 0)
         {
             return;
         }
         timeLeft -= Time.deltaTime;
-        if (timeLeft <= 0)
-        {
-            transform.localPosition = origin;
-            return;
-        }
-        transform.localPosition = origin + new Vector3(Random.Range(-amount, amount), Random.Range(-amount, amount), Random.Range(-amount, amount));
+        applied = new Vector3(Random.Range(-amount, amount), Random.Range(-amount, amount), Random.Range(-amount, amount));
+        transform.localPosition += applied;
     }
 }

@@ -112,7 +112,7 @@ public class GameplayController : MonoBehaviour
 
             if (OnGoalChange != null)
             {
-                OnGoalChange(currenGoal, GData.goalid);
+                OnGoalChange(currenGoal, GData.apk);
             }
         }
     }
@@ -517,6 +517,9 @@ public class GameplayController : MonoBehaviour
         }
         if ((Mathf.Abs(newangle) < 60) && activeVehicle != null)
         {
+            activeDoll.transform.localEulerAngles = new Vector3(0, newangle, 0);
+            activeVehicle.transform.localEulerAngles = new Vector3(0, newangle, 0);
+            OnActorChange();
         }
     }
 
@@ -876,6 +879,12 @@ public class GameplayController : MonoBehaviour
     }
     public void ShowBloodParticle(Vector3 _position)
     {
+        if (!config.isParticleEffect)
+        {
+            return;
+        }
+        GameObject particle = Instantiate(bloodyDust, _position, Quaternion.identity);
+        Destroy(particle, 3);
     }
     public void ShowDustParticle(Vector3 _position)
     {
@@ -943,7 +952,7 @@ public class GameplayController : MonoBehaviour
     }
     /// <summary>
     /// Same rule as the map offer, using the owned body list for the max. Ownership here goes
-    /// through checkHasVehicle with a doll id.
+    /// through checkHasDoll.
     /// </summary>
     public int GetDollNotOwned()
     {
@@ -951,7 +960,7 @@ public class GameplayController : MonoBehaviour
         foreach (var doll in DollPool)
         {
             int prce = GData.ListCharactor[doll.DollID]["purchasetype"].AsInt;
-            if (!GData.checkHasVehicle(doll.DollID) && prce == 0)
+            if (!GData.checkHasDoll(doll.DollID) && prce == 0)
             {
                 list.Add(doll.DollID);
             }

@@ -338,12 +338,12 @@ public class IngameUI : GameUI
         pnlShopProp.SetActive(false);
         btnBack.gameObject.SetActive(false);
 
-        // Same "character:discount" parsing as in ShowCharacters.
-        int haveFreeCharacter = int.Parse(GameData.EREfreeIDNeedHas.Split(':')[0]);
-        int haveFreeVehicle = int.Parse(GameData.EREfreeIDNeedHas.Split(':')[1]);
+        // Same "vehicle:discount" parsing as in ShowCharacters.
+        int haveFreeCharacter = int.Parse(GameData.VREfreeIDNeedHas.Split(':')[0]);
+        int haveFreeVehicle = int.Parse(GameData.VREfreeIDNeedHas.Split(':')[1]);
         if (haveFreeCharacter == -1)
         {
-            haveFreeCharacter = gamelayManager.GetDollNotOwned();
+            haveFreeCharacter = gamelayManager.GetVehicleNotOwned();
         }
 
         if (grVehicle.transform.childCount != 0)

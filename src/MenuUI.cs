@@ -253,6 +253,7 @@ public class MenuUI : GameUI {
             if (_day == currentChamDaily)
             {
                 GameData.Instance.Coin += _reward;
+                GameData.currentDayDailyBonus = currentChamDaily;
                 HideDaily();
             }
         }

@@ -69,6 +69,9 @@ public class ShowAdmob : MonoBehaviour
 	{
 		this.RequestBanner();
 		this.RequestInterstitial();
+		rewardBasedVideo = RewardBasedVideoAd.Instance;
+		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+		this.RequestRewardVideoAds();
 	}
 
 	//Update là phương thức mặc định chạy liên tụ trong game
@@ -112,7 +115,7 @@ public class ShowAdmob : MonoBehaviour
 
 	public void RequestRewardVideoAds()
 	{
-
+		rewardBasedVideo.LoadAd(createAdRequest(), GlobalVariable.REWARD_ADS);
 	}
 
 	private void HandleRewardBasedVideoRewarded(object sender, Reward args)
@@ -122,7 +125,10 @@ public class ShowAdmob : MonoBehaviour
 
 	public void ShowAd(UnityEngine.Events.UnityEvent _onadwatched)
 	{
-
+		OnAdWatched = _onadwatched;
+		if (!rewardBasedVideo.IsLoaded())
+			RequestRewardVideoAds();
+		rewardBasedVideo.Show();
 	}
 
 	private AdRequest createAdRequest()
@@ -136,10 +142,17 @@ public class ShowAdmob : MonoBehaviour
 	}
 	public void showBanner()
 	{
+		if (bannerView != null)
+			bannerView.Show();
 	}
 
 	public void ShowInterstitial()
 	{
+		if (interstitial.IsLoaded())
+		{
+			interstitial.Show();
+			RequestInterstitial();
+		}
 	}
 	public void HandleAdLoaded(object sender, EventArgs args)
 	{

@@ -3,274 +3,260 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+public class Rigidbody : Component
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-    public class Rigidbody : Component
+    public Vector3 velocity, angularVelocity;
+    public float mass = 1, drag, angularDrag = 0.05f;
+    public bool useGravity = true, isKinematic;
+    public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+    public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+    Vector3 Change(Vector3 f, ForceMode mode)
     {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { position = p; }
-        public void MoveRotation(Quaternion r) { rotation = r; }
-        Vector3 Change(Vector3 f, ForceMode mode)
+        switch (mode)
         {
-            switch (mode)
+            case ForceMode.Force: return f / mass * Time.fixedDeltaTime;
+            case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
+            case ForceMode.Impulse: return f / mass;
+            default: return f;
+        }
+    }
+    public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
+    public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mode); }
+    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Impulse)
+    {
+        Vector3 d = position - (explosionPosition - Vector3.up * upwardsModifier);
+        float dist = d.magnitude;
+        if (explosionRadius > 0 && dist > explosionRadius) return;
+        float k = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
+        velocity += (dist > 1e-6f ? d / dist : Vector3.up) * (explosionForce * k / mass);
+    }
+}
+
+public class Collider : Component
+{
+    public bool enabled = true, isTrigger;
+    public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>(true);
+    internal virtual void Box(out Vector3 center, out Vector3 size) { center = size = Vector3.zero; }
+    public virtual Bounds bounds
+    {
+        get
+        {
+            Box(out Vector3 c, out Vector3 s);
+            Transform t = transform;
+            var b = new Bounds(t.TransformPoint(c), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(t.TransformPoint(c + Vector3.Scale(s / 2, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
+            return b;
+        }
+    }
+}
+public class BoxCollider : Collider
+{
+    public Vector3 center, size = Vector3.one;
+    internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = size; }
+}
+public class SphereCollider : Collider
+{
+    public Vector3 center;
+    public float radius = 0.5f;
+    public override Bounds bounds
+    {
+        get
+        {
+            Vector3 s = transform.lossyScale;
+            float r = radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
+            return new Bounds(transform.TransformPoint(center), Vector3.one * 2 * r);
+        }
+    }
+}
+public class CapsuleCollider : Collider
+{
+    public Vector3 center;
+    public float radius = 0.5f, height = 2;
+    internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); }
+}
+
+public struct Bounds
+{
+    public Vector3 center, extents;
+    public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
+    public Vector3 size { get { return extents * 2; } set { extents = value / 2; } }
+    public Vector3 min => center - extents;
+    public Vector3 max => center + extents;
+    public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+    public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+    public void Encapsulate(Vector3 p)
+    {
+        Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
+        center = (lo + hi) / 2;
+        extents = (hi - lo) / 2;
+    }
+}
+
+public struct Ray
+{
+    public Vector3 origin, direction;
+    public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+    public Vector3 GetPoint(float distance) => origin + direction * distance;
+}
+
+public struct RaycastHit
+{
+    public Collider collider;
+    public Vector3 point, normal;
+    public float distance;
+    public Transform transform => collider?.transform;
+    public Rigidbody rigidbody => collider?.attachedRigidbody;
+}
+
+public struct LayerMask
+{
+    public int value;
+    public static implicit operator int(LayerMask l) => l.value;
+    public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+}
+
+public struct ContactPoint
+{
+    public Vector3 point, normal;
+}
+
+public class Collision
+{
+    internal Collision(GameObject other, Vector3 relVel, Vector3 point, Vector3 normal)
+    {
+        gameObject = other;
+        collider = other.GetComponent<Collider>();
+        rigidbody = collider != null ? collider.attachedRigidbody : other.GetComponentInParent<Rigidbody>(true);
+        relativeVelocity = relVel;
+        contacts = new[] { new ContactPoint { point = point, normal = normal } };
+    }
+    public readonly GameObject gameObject;
+    public readonly Collider collider;
+    public readonly Rigidbody rigidbody;
+    public readonly Vector3 relativeVelocity;
+    public readonly ContactPoint[] contacts;
+    public Transform transform => gameObject.transform;
+}
+
+public class Joint : Component
+{
+    public Rigidbody connectedBody;
+    public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
+    public Vector3 anchor;
+}
+public struct JointMotor
+{
+    public float force, targetVelocity;
+    public bool freeSpin;
+}
+public class HingeJoint : Joint
+{
+    public JointMotor motor;
+    public bool useMotor, useSpring;
+}
+public class CharacterJoint : Joint { }
+public class FixedJoint : Joint { }
+public class SpringJoint : Joint { }
+
+public static class Physics
+{
+    public const int DefaultRaycastLayers = ~4, AllLayers = -1;
+
+    static IEnumerable<Collider> Live(int mask) => Engine.comps.OfType<Collider>()
+        .Where(c => !c.dead && c.enabled && c.go.scene && c.go.activeInHierarchy && (mask & (1 << c.go.layer)) != 0);
+
+    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+    {
+        hitInfo = default(RaycastHit);
+        bool any = false;
+        foreach (Collider c in Live(layerMask).ToArray())
+        {
+            Bounds b = c.bounds;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            Vector3 n = Vector3.zero;
+            bool miss = false;
+            for (int a = 0; a < 3 && !miss; a++)
             {
-                case ForceMode.Force: return f / mass * Time.fixedDeltaTime;
-                case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return f / mass;
-                default: return f;
+                float o = ray.origin[a], d = ray.direction[a], lo = b.min[a], hi = b.max[a];
+                if (Math.Abs(d) < 1e-9f) { miss = o < lo || o > hi; continue; }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                if (t1 > near) { near = t1; n = Vector3.zero; n[a] = d > 0 ? -1 : 1; }
+                far = Math.Min(far, t2);
+                miss = near > far;
             }
+            if (miss || near < 0 || near > maxDistance || (any && near >= hitInfo.distance)) continue;
+            any = true;
+            hitInfo = new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near), normal = n };
         }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mode); }
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Impulse)
-        {
-            Vector3 d = position - (explosionPosition - Vector3.up * upwardsModifier);
-            float dist = d.magnitude;
-            if (explosionRadius > 0 && dist > explosionRadius) return;
-            float k = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
-            velocity += (dist > 1e-6f ? d / dist : Vector3.up) * (explosionForce * k / mass);
-        }
+        return any;
     }
 
-    public class Collider : Component
-    {
-        public bool enabled = true, isTrigger;
-        public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>(true);
-        internal virtual void Box(out Vector3 center, out Vector3 size) { center = size = Vector3.zero; }
-        public virtual Bounds bounds
+    public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
+        Live(layerMask).Where(c =>
         {
-            get
+            Bounds b = c.bounds;
+            return (Vector3.Max(b.min, Vector3.Min(position, b.max)) - position).sqrMagnitude <= radius * radius;
+        }).ToArray();
+
+    // After FixedUpdate: non-kinematic bodies move by their velocities; poses are assigned parents first.
+    internal static void Step(float dt)
+    {
+        var moves = new List<Tuple<Rigidbody, Vector3, Quaternion, int>>();
+        foreach (Rigidbody r in Engine.comps.OfType<Rigidbody>())
+        {
+            if (r.dead || r.isKinematic || !r.go.scene || !r.go.activeInHierarchy) continue;
+            Transform t = r.transform;
+            float w = r.angularVelocity.magnitude * dt * Mathf.Rad2Deg;
+            Quaternion rot = w > 0 ? Quaternion.AngleAxis(w, r.angularVelocity) * t.rotation : t.rotation;
+            int depth = 0;
+            for (Transform p = t.par; p != null; p = p.par) depth++;
+            moves.Add(Tuple.Create(r, t.position + r.velocity * dt, rot, depth));
+        }
+        foreach (var m in moves.OrderBy(m => m.Item4))
+        {
+            m.Item1.transform.position = m.Item2;
+            m.Item1.transform.rotation = m.Item3;
+        }
+    }
+}
+
+public class Camera : Behaviour
+{
+    public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+    public bool orthographic;
+    public static Camera main
+    {
+        get
+        {
+            Camera first = null;
+            foreach (Camera c in Engine.comps.OfType<Camera>())
             {
-                Box(out Vector3 c, out Vector3 s);
-                Transform t = transform;
-                var b = new Bounds(t.TransformPoint(c), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(t.TransformPoint(c + Vector3.Scale(s / 2, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
-                return b;
+                if (c.dead || !c.enabled || !c.go.scene || !c.go.activeInHierarchy) continue;
+                if (c.CompareTag("MainCamera")) return c;
+                first = first ?? c;
             }
+            return first;
         }
     }
-    public class BoxCollider : Collider
+    float Aspect => (float)Screen.width / Screen.height;
+    float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+    public Ray ScreenPointToRay(Vector3 p)
     {
-        public Vector3 center, size = Vector3.one;
-        internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = size; }
+        float x = (p.x / Screen.width * 2 - 1) * Half * Aspect, y = (p.y / Screen.height * 2 - 1) * Half;
+        Vector3 d = new Vector3(x, y, 1), o = orthographic ? new Vector3(x, y, nearClipPlane) : d * nearClipPlane;
+        Quaternion r = transform.rotation;
+        return new Ray(transform.position + r * o, orthographic ? r * Vector3.forward : r * d);
     }
-    public class SphereCollider : Collider
+    public Vector3 WorldToScreenPoint(Vector3 v)
     {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-                return new Bounds(transform.TransformPoint(center), Vector3.one * 2 * r);
-            }
-        }
-    }
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f, height = 2;
-        internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, extents;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
-        public Vector3 size { get { return extents * 2; } set { extents = value / 2; } }
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public void Encapsulate(Vector3 p)
-        {
-            Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
-            center = (lo + hi) / 2;
-            extents = (hi - lo) / 2;
-        }
-        public override string ToString() => "Center: " + center + ", Extents: " + extents;
-    }
-
-    public struct Ray
-    {
-        Vector3 o, d;
-        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-        public Vector3 origin { get { return o; } set { o = value; } }
-        public Vector3 direction { get { return d; } set { d = value.normalized; } }
-        public Vector3 GetPoint(float distance) => o + d * distance;
-    }
-
-    public struct RaycastHit
-    {
-        public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
-    }
-
-    public struct LayerMask
-    {
-        int m;
-        public int value { get { return m; } set { m = value; } }
-        public static implicit operator int(LayerMask l) => l.m;
-        public static implicit operator LayerMask(int v) => new LayerMask { m = v };
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-    }
-
-    public class Collision
-    {
-        internal Collision(GameObject other, Vector3 relVel, Vector3 point, Vector3 normal)
-        {
-            gameObject = other;
-            collider = other.GetComponent<Collider>();
-            rigidbody = collider != null ? collider.attachedRigidbody : other.GetComponentInParent<Rigidbody>(true);
-            relativeVelocity = relVel;
-            contacts = new[] { new ContactPoint { point = point, normal = normal } };
-        }
-        public GameObject gameObject { get; }
-        public Collider collider { get; }
-        public Rigidbody rigidbody { get; }
-        public Transform transform => gameObject.transform;
-        public Vector3 relativeVelocity { get; }
-        public ContactPoint[] contacts { get; }
-    }
-
-    public class Joint : Component
-    {
-        public Rigidbody connectedBody;
-        public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
-        public Vector3 anchor, connectedAnchor, axis = Vector3.right;
-    }
-    public struct JointMotor
-    {
-        public float force, targetVelocity;
-        public bool freeSpin;
-    }
-    public class HingeJoint : Joint
-    {
-        public JointMotor motor;
-        public bool useMotor, useSpring, useLimits;
-    }
-    public class CharacterJoint : Joint { }
-    public class FixedJoint : Joint { }
-    public class SpringJoint : Joint { public float spring = 10, damper = 0.2f; }
-
-    public static class Physics
-    {
-        public const int DefaultRaycastLayers = ~4, AllLayers = -1;
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-
-        static IEnumerable<Collider> Live(int mask) => Engine.comps.OfType<Collider>()
-            .Where(c => !c.dead && c.enabled && c.go.scene && c.go.activeInHierarchy && (mask & (1 << c.go.layer)) != 0);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            hitInfo = default(RaycastHit);
-            bool any = false;
-            foreach (Collider c in Live(layerMask).ToArray())
-            {
-                Bounds b = c.bounds;
-                float near = float.NegativeInfinity, far = float.PositiveInfinity;
-                Vector3 n = Vector3.zero;
-                bool miss = false;
-                for (int a = 0; a < 3 && !miss; a++)
-                {
-                    float o = ray.origin[a], d = ray.direction[a], lo = b.min[a], hi = b.max[a];
-                    if (Math.Abs(d) < 1e-9f) { miss = o < lo || o > hi; continue; }
-                    float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                    if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                    if (t1 > near) { near = t1; n = Vector3.zero; n[a] = d > 0 ? -1 : 1; }
-                    far = Math.Min(far, t2);
-                    miss = near > far;
-                }
-                if (miss || near < 0 || near > maxDistance || (any && near >= hitInfo.distance)) continue;
-                any = true;
-                hitInfo = new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near), normal = n };
-            }
-            return any;
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
-            Live(layerMask).Where(c =>
-            {
-                Bounds b = c.bounds;
-                return (Vector3.Max(b.min, Vector3.Min(position, b.max)) - position).sqrMagnitude <= radius * radius;
-            }).ToArray();
-
-        // After FixedUpdate: non-kinematic bodies move by their velocities; poses are assigned parents first.
-        internal static void Step(float dt)
-        {
-            var moves = new List<Tuple<Rigidbody, Vector3, Quaternion, int>>();
-            foreach (Rigidbody r in Engine.comps.OfType<Rigidbody>())
-            {
-                if (r.dead || r.isKinematic || !r.go.scene || !r.go.activeInHierarchy) continue;
-                Transform t = r.transform;
-                float w = r.angularVelocity.magnitude * dt * Mathf.Rad2Deg;
-                Quaternion rot = w > 0 ? Quaternion.AngleAxis(w, r.angularVelocity) * t.rotation : t.rotation;
-                int depth = 0;
-                for (Transform p = t.par; p != null; p = p.par) depth++;
-                moves.Add(Tuple.Create(r, t.position + r.velocity * dt, rot, depth));
-            }
-            foreach (var m in moves.OrderBy(m => m.Item4))
-            {
-                m.Item1.transform.position = m.Item2;
-                m.Item1.transform.rotation = m.Item3;
-            }
-        }
-    }
-
-    public class Camera : Behaviour
-    {
-        public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
-        public bool orthographic;
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (Camera c in Engine.comps.OfType<Camera>())
-                {
-                    if (c.dead || !c.enabled || !c.go.scene || !c.go.activeInHierarchy) continue;
-                    if (c.CompareTag("MainCamera")) return c;
-                    first = first ?? c;
-                }
-                return first;
-            }
-        }
-        float Aspect => (float)Screen.width / Screen.height;
-        float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-        public Ray ScreenPointToRay(Vector3 p)
-        {
-            float x = (p.x / Screen.width * 2 - 1) * Half * Aspect, y = (p.y / Screen.height * 2 - 1) * Half;
-            Vector3 d = new Vector3(x, y, 1), o = orthographic ? new Vector3(x, y, nearClipPlane) : d * nearClipPlane;
-            Quaternion r = transform.rotation;
-            return new Ray(transform.position + r * o, orthographic ? r * Vector3.forward : r * d);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 v)
-        {
-            Vector3 l = Quaternion.Inverse(transform.rotation) * (v - transform.position);
-            float k = orthographic ? 1 : l.z;
-            return new Vector3((l.x / (k * Half * Aspect) + 1) / 2 * Screen.width, (l.y / (k * Half) + 1) / 2 * Screen.height, l.z);
-        }
+        Vector3 l = Quaternion.Inverse(transform.rotation) * (v - transform.position);
+        float k = orthographic ? 1 : l.z;
+        return new Vector3((l.x / (k * Half * Aspect) + 1) / 2 * Screen.width, (l.y / (k * Half) + 1) / 2 * Screen.height, l.z);
     }
 }
