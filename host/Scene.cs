@@ -16,7 +16,7 @@ public static class Scene
     static readonly Vector3[] partPlaces = { new Vector3(0, 1, 0), new Vector3(0, 1.5f, 0), new Vector3(0, 2, 0), new Vector3(-0.5f, 1.5f, 0), new Vector3(0.5f, 1.5f, 0), new Vector3(-0.2f, 0.5f, 0), new Vector3(0.2f, 0.5f, 0) };
     // Panels that the scene keeps closed until the game opens them, and where fields are placed.
     static readonly HashSet<string> closed = new HashSet<string> { "bgContainer", "MenuLevel", "pnl_Pause", "pnlShopCharacter", "pnlShopVehicle", "pnlShopProp", "pnlShopInspect", "dialog" };
-    static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> { { "grDaily", "bgContainer" }, { "grShop", "MenuLevel" }, { "grStick", "pnlShopCharacter" }, { "grVehicle", "pnlShopVehicle" }, { "grProp", "pnlShopProp" }, { "lbScore", "ScoreData" }, { "lbCoin", ".." } };
+    static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> { { "grDaily", "bgContainer" }, { "grShop", "MenuLevel" }, { "grStick", "pnlShopCharacter" }, { "grVehicle", "pnlShopVehicle" }, { "grProp", "pnlShopProp" }, { "lbScore", "ScoreData" }, { "goalUI", "pnlGoal" }, { "lbCoin", ".." } };
     static readonly HashSet<Type> items = new HashSet<Type> { typeof(DailyBonusItem), typeof(ShopLevelItem), typeof(CharacterItem), typeof(VehicleItem), typeof(PropItem), typeof(SmallHud) };
     static readonly Dictionary<Type, Component> singles = new Dictionary<Type, Component>();
     static readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
@@ -163,7 +163,7 @@ public static class Scene
     {
         Type type = f.FieldType;
         Component value = null;
-        Transform parent = !placedIn.ContainsKey(f.Name) ? under : placedIn[f.Name] == ".." ? under.parent : under.Find(placedIn[f.Name]);
+        Transform parent = !placedIn.ContainsKey(f.Name) ? under : placedIn[f.Name] == ".." ? under.parent : under.Find(placedIn[f.Name]) ?? under;
         if (type == typeof(AudioClip))
         {
             f.SetValue(c, new AudioClip { name = f.Name });
@@ -197,9 +197,10 @@ public static class Scene
                 }
                 Transform t = Child(f.Name, item ? null : parent);
                 value = type == typeof(GameObject) ? t : t.gameObject.AddComponent(type);
-                if (type == typeof(GameObject) && depth > 0)
+                if (type == typeof(GameObject) && (depth > 0 || c is EndgameUI))
                 {
-                    // A marker of an item (lock, sale, in use) shows as a blank sprite of its name.
+                    // A marker of an item (lock, sale, in use) or an end-screen button, badge or
+                    // dialog shows as a blank sprite of its name.
                     t.gameObject.AddComponent<UISprite>().spriteName = f.Name;
                 }
                 Extras(f.Name, value);
@@ -232,6 +233,11 @@ public static class Scene
         if (c is TweenScale)
         {
             g.AddComponent<UILabel>();
+        }
+        if (field == "lbCoin")
+        {
+            // The coin label's text as the scene holds it, before any coins change.
+            ((UILabel)c).text = "0";
         }
         if (field == "lbCoin" || field == "highScore")
         {

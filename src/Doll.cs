@@ -144,7 +144,7 @@ public class Doll : MonoBehaviour
             grounded |= part.IsGrounded;
             moving |= part._body.velocity.magnitude > 0.2f;
         }
-        airTime = grounded ? 0 : airTime + dt;
+        airTime = grounded || !moving ? 0 : airTime + dt;
         if (airTime >= 1)
         {
             airTime -= 1;

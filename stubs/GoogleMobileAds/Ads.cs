@@ -199,7 +199,11 @@ namespace GoogleMobileAds.Api
             {
                 loaded = false;
                 UnityEngine.Debug.Log("Rewarded video shown");
-                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                // A listener whose object was destroyed (a scene built again in one process) is skipped.
+                foreach (EventHandler<Reward> h in OnAdRewarded?.GetInvocationList() ?? new Delegate[0])
+                {
+                    if (!(h.Target is UnityEngine.Object o && o == null)) h(this, new Reward { Type = "reward", Amount = 1 });
+                }
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
         }

@@ -37,7 +37,7 @@ public class UIScrollView : MonoBehaviour
     [System.NonSerialized] Vector3 home;
 
     // Where the view rests before it is first scrolled.
-    public Vector3 Home()
+    internal Vector3 Home()
     {
         if (!homeKnown)
         {

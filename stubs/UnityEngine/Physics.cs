@@ -26,13 +26,13 @@ public class Rigidbody : Component
     }
     public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
     public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mode); }
-    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Impulse)
+    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
     {
         Vector3 d = position - (explosionPosition - Vector3.up * upwardsModifier);
         float dist = d.magnitude;
         if (explosionRadius > 0 && dist > explosionRadius) return;
         float k = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
-        velocity += (dist > 1e-6f ? d / dist : Vector3.up) * (explosionForce * k / mass);
+        velocity += Change((dist > 1e-6f ? d / dist : Vector3.up) * (explosionForce * k), mode);
     }
 }
 
