@@ -21,11 +21,6 @@ public abstract class CrashScene : SceneTest
         Run("click UI/MenuUI StartGame", G + "StartSimulate 20");
     }
 
-    protected static int Daily(DAILYGOAL goal)
-    {
-        return GameData.Instance.AddDailyGoal(goal, 0);
-    }
-
     protected void Goal(GOALTYPE type)
     {
         gc.CurrentGoal = new Goal(type, 0, false);

@@ -16,11 +16,6 @@ public abstract class EndScene : SceneTest
         Run("click Game/GameplayController StartSimulate 20", "collide Doll0(Clone)/Hips Map0(Clone)/Ground " + speed, "stop Doll0(Clone)", "wait " + wait);
     }
 
-    protected static bool On(string path)
-    {
-        return Find(path).activeInHierarchy;
-    }
-
     protected static int Coin => GameData.Instance.Coin;
 }
 

@@ -27,11 +27,6 @@ public abstract class ReadyScene : SceneTest
         Tap(ob.transform.position);
         Run("click " + Props + "/grPropScroll/grProp/itemProp(Clone)#" + item + " ClickItem");
     }
-
-    protected int UsedProps()
-    {
-        return GameData.Instance.AddDailyGoal(DAILYGOAL.USEPROP, 0);
-    }
 }
 
 public class ReadyScreen : ReadyScene
@@ -126,14 +121,14 @@ public class ReadyProps : ReadyScene
         Run("click UI/ConfirmShopUI Yes");
         Assert.Equal(50, GameData.Instance.Coin);
         Assert.Equal(0, obs[1].CurrentPlaceProp.PropID);
-        Assert.Equal(1, UsedProps());
+        Assert.Equal(1, Daily(DAILYGOAL.USEPROP));
         Pick(obs[0], 1);
         Prop placed = obs[0].CurrentPlaceProp;
         Assert.Equal(obs[0].transform.position, placed.transform.position);
         Pick(obs[0], 0);
         Assert.Null(obs[0].CurrentPlaceProp);
         Assert.True(placed == null);
-        Assert.Equal(3, UsedProps());
+        Assert.Equal(3, Daily(DAILYGOAL.USEPROP));
         Pick(obs[2], 1);
         Run(G + "ClearProps");
         Assert.All(obs, o => Assert.Null(o.CurrentPlaceProp));
@@ -153,6 +148,6 @@ public class ReadyProps : ReadyScene
         Assert.False(Find(Props + "/grPropScroll/grProp/itemProp(Clone)#3/locker2").activeSelf);
         Run("click " + Props + "/grPropScroll/grProp/itemProp(Clone)#3 ClickItem");
         Assert.Equal(2, ob.CurrentPlaceProp.PropID);
-        Assert.Equal(1, UsedProps());
+        Assert.Equal(1, Daily(DAILYGOAL.USEPROP));
     }
 }

@@ -44,6 +44,19 @@ public abstract class SceneTest : IDisposable
         return Program.Find(path);
     }
 
+    protected static bool On(string path)
+    {
+        return Find(path).activeInHierarchy;
+    }
+
+    /// <summary>
+    /// Today's count of a daily goal.
+    /// </summary>
+    protected static int Daily(DAILYGOAL goal)
+    {
+        return GameData.Instance.AddDailyGoal(goal, 0);
+    }
+
     protected static string Label(string path)
     {
         return Find(path).GetComponent<UILabel>().text;

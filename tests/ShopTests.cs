@@ -8,11 +8,6 @@ public abstract class ShopTest : SceneTest
     protected const string Ch = "UI/IngameUI/thisUI/pnlShopCharacter/grStickScroll/grStick/itemStick(Clone)";
     protected const string Vh = "UI/IngameUI/thisUI/pnlShopVehicle/grVehicleScroll/grVehicle/itemVehicle(Clone)";
 
-    protected bool On(string path)
-    {
-        return Find(path).activeInHierarchy;
-    }
-
     protected void Play(string shop)
     {
         Run("click UI/MenuUI Play", "click " + Lv + " ClickItem", "click UI/IngameUI " + shop);
@@ -54,7 +49,7 @@ public class ShopLevelTests : ShopTest
         Run("click UI/ConfirmShopUI Yes");
         Assert.Equal(650, GameData.Instance.Coin);
         Assert.Equal(1, gc.activeMap.MapID);
-        Assert.Equal(1, GameData.Instance.AddDailyGoal(DAILYGOAL.UNLOCKMAP, 0));
+        Assert.Equal(1, Daily(DAILYGOAL.UNLOCKMAP));
         for (int i = 0; i < 3; i++)
         {
             Run("click " + Lv + "#3 ClickItem");
@@ -103,7 +98,7 @@ public class ShopCoinTests : ShopTest
         Assert.False(On("UI/ShopCoinUI/thisUI/pack/saleIcon"));
         Run("click UI/ShopCoinUI/thisUI/pack CallPurchase", "click UI/ShopCoinUI/thisUI/pack#1 CallPurchase");
         Assert.Equal(9600, GameData.Instance.Coin);
-        Assert.Equal(3, GameData.Instance.AddDailyGoal(DAILYGOAL.BUYCOIN, 0));
+        Assert.Equal(3, Daily(DAILYGOAL.BUYCOIN));
     }
 }
 

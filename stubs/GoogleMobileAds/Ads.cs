@@ -1,66 +1,32 @@
 // Stand-in for the Google Mobile Ads SDK (not the SDK itself): ads that load at once and log what they show.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
-
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; }
-        public int Height { get; }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdRequest
     {
-        public List<string> TestDevices { get; } = new List<string>();
-        public List<string> Keywords { get; } = new List<string>();
-
         AdRequest() { }
 
         public class Builder
         {
-            readonly AdRequest request = new AdRequest();
-
-            public Builder AddTestDevice(string deviceId)
-            {
-                request.TestDevices.Add(deviceId);
-                return this;
-            }
-
-            public Builder AddKeyword(string keyword)
-            {
-                request.Keywords.Add(keyword);
-                return this;
-            }
-
             public AdRequest Build()
             {
-                AdRequest r = new AdRequest();
-                r.TestDevices.AddRange(request.TestDevices);
-                r.Keywords.AddRange(request.Keywords);
-                return r;
+                return new AdRequest();
             }
         }
     }
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public class CustomNativeEventArgs : EventArgs
@@ -70,55 +36,28 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         readonly string adUnitId;
-        bool destroyed;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             this.adUnitId = adUnitId;
-            Size = adSize;
-            Position = position;
         }
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public AdSize Size { get; }
-        public AdPosition Position { get; }
-        public bool IsShowing { get; private set; }
-
-        // A loaded banner is on screen, as on the device.
         public void LoadAd(AdRequest request)
         {
-            if (destroyed)
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Banner destroyed" });
-                return;
-            }
-            IsShowing = true;
             UnityEngine.Debug.Log("Banner loaded: " + adUnitId);
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public void Show()
         {
-            if (!destroyed)
-            {
-                IsShowing = true;
-                UnityEngine.Debug.Log("Banner shown: " + adUnitId);
-            }
+            UnityEngine.Debug.Log("Banner shown: " + adUnitId);
         }
 
         public void Hide()
         {
-            IsShowing = false;
             UnityEngine.Debug.Log("Banner hidden: " + adUnitId);
-        }
-
-        public void Destroy()
-        {
-            destroyed = true;
-            IsShowing = false;
-            UnityEngine.Debug.Log("Banner destroyed: " + adUnitId);
         }
     }
 
@@ -133,7 +72,6 @@ namespace GoogleMobileAds.Api
         }
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request)
         {
@@ -153,14 +91,7 @@ namespace GoogleMobileAds.Api
             {
                 loaded = false;
                 UnityEngine.Debug.Log("Interstitial shown");
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
-        }
-
-        public void Destroy()
-        {
-            loaded = false;
-            UnityEngine.Debug.Log("Interstitial destroyed: " + adUnitId);
         }
     }
 
@@ -176,15 +107,12 @@ namespace GoogleMobileAds.Api
             get { return instance ?? (instance = new RewardBasedVideoAd()); }
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
             UnityEngine.Debug.Log("Rewarded video loaded: " + adUnitId);
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded()
@@ -192,7 +120,7 @@ namespace GoogleMobileAds.Api
             return loaded;
         }
 
-        // The player watches the whole video: rewarded, then closed.
+        // The player watches the whole video and is rewarded.
         public void Show()
         {
             if (loaded)
@@ -202,9 +130,8 @@ namespace GoogleMobileAds.Api
                 // A listener whose object was destroyed (a scene built again in one process) is skipped.
                 foreach (EventHandler<Reward> h in OnAdRewarded?.GetInvocationList() ?? new Delegate[0])
                 {
-                    if (!(h.Target is UnityEngine.Object o && o == null)) h(this, new Reward { Type = "reward", Amount = 1 });
+                    if (!(h.Target is UnityEngine.Object o && o == null)) h(this, new Reward());
                 }
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
         }
     }

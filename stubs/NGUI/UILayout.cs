@@ -3,30 +3,21 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool hideInactive = true;
 
-    // Places the children in sibling order: along the line, then line after line downward.
+    // Places the active children in sibling order along one horizontal line.
     public void Reposition()
     {
-        int per = maxPerLine > 0 ? maxPerLine : int.MaxValue;
         int i = 0;
         for (int c = 0; c < transform.childCount; c++)
         {
             Transform t = transform.GetChild(c);
-            if (hideInactive && !t.gameObject.activeSelf)
+            if (!t.gameObject.activeSelf)
             {
                 continue;
             }
-            int along = i % per, line = i / per;
+            t.localPosition = new Vector3(i * cellWidth, 0f, t.localPosition.z);
             i++;
-            bool h = arrangement == Arrangement.Horizontal;
-            t.localPosition = new Vector3((h ? along : line) * cellWidth, -(h ? line : along) * cellHeight, t.localPosition.z);
         }
     }
 }
@@ -55,15 +46,12 @@ public class UIScrollView : MonoBehaviour
 
 public class UICenterOnChild : MonoBehaviour
 {
-    [System.NonSerialized] public GameObject centeredObject;
-
     public void CenterOn(Transform target)
     {
         if (target == null)
         {
             return;
         }
-        centeredObject = target.gameObject;
         UIScrollView view = null;
         for (Transform p = transform.parent; p != null && view == null; p = p.parent)
         {

@@ -4,56 +4,35 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public float delay;
-    public bool ignoreTimeScale = true;
     public float tweenFactor;
-    [System.NonSerialized] bool reverse;
-    [System.NonSerialized] float wait;
 
     protected abstract void Apply(float factor);
 
     public void ResetToBeginning()
     {
         tweenFactor = 0f;
-        wait = delay;
         Apply(0f);
     }
 
     public void PlayForward()
     {
-        Play(false);
-    }
-
-    public void PlayReverse()
-    {
-        Play(true);
-    }
-
-    void Play(bool back)
-    {
-        reverse = back;
-        wait = delay;
         enabled = true;
         Apply(tweenFactor);
     }
 
+    // Runs on unscaled time, as NGUI's tweens do by default.
     protected void Update()
     {
         if (!enabled)
         {
             return;
         }
-        float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (wait > 0.0001f)
-        {
-            wait -= dt;
-            return;
-        }
+        float dt = Time.unscaledDeltaTime;
         float step = duration > 0f ? dt / duration : 1f;
-        float f = Mathf.Clamp01(tweenFactor + (reverse ? -step : step));
+        float f = Mathf.Clamp01(tweenFactor + step);
         tweenFactor = f > 0.9999f ? 1f : f < 0.0001f ? 0f : f;
         Apply(tweenFactor);
-        if (tweenFactor == (reverse ? 0f : 1f))
+        if (tweenFactor == 1f)
         {
             enabled = false;
         }
@@ -65,15 +44,10 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    public float value
-    {
-        get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.alpha : Mathf.Lerp(from, to, tweenFactor); }
-        set { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.alpha = value; }
-    }
-
     protected override void Apply(float factor)
     {
-        value = Mathf.Lerp(from, to, factor);
+        UIWidget w = GetComponent<UIWidget>();
+        if (w != null) w.color.a = Mathf.Lerp(from, to, factor);
     }
 }
 

@@ -5,15 +5,8 @@ public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
     public int width = 100;
-    public int height = 100;
 
-    public float alpha
-    {
-        get { return color.a; }
-        set { color.a = value; }
-    }
-
-    // No atlas here, so only the widget part: whole-pixel position, unit scale, even size.
+    // No atlas here, so only the widget part: whole-pixel position, unit scale, even width.
     public virtual void MakePixelPerfect()
     {
         Vector3 p = transform.localPosition;
@@ -21,7 +14,6 @@ public class UIWidget : MonoBehaviour
         Vector3 s = transform.localScale;
         transform.localScale = new Vector3(s.x < 0f ? -1f : 1f, s.y < 0f ? -1f : 1f, 1f);
         width += width & 1;
-        height += height & 1;
     }
 }
 

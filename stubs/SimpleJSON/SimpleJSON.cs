@@ -4,21 +4,19 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace SimpleJSON
 {
     public abstract class JSONNode : IEnumerable<JSONNode>
     {
-        public virtual JSONNode this[string key] { get { return JSONMissing.Node; } set { } }
-        public virtual JSONNode this[int index] { get { return JSONMissing.Node; } set { } }
-        public virtual string Value { get { return ""; } set { } }
+        public virtual JSONNode this[string key] { get { return JSONMissing.Node; } }
+        public virtual JSONNode this[int index] { get { return JSONMissing.Node; } }
+        public virtual string Value { get { return ""; } }
         public virtual int Count { get { return 0; } }
-        public virtual IEnumerable<string> Keys { get { return Array.Empty<string>(); } }
 
-        public virtual double AsDouble
+        // The number AsInt and AsFloat convert: the value read as a number, else 0.
+        internal virtual double Number
         {
             get
             {
@@ -27,20 +25,10 @@ namespace SimpleJSON
             }
         }
 
-        public int AsInt { get { return (int)AsDouble; } }
-        public float AsFloat { get { return (float)AsDouble; } }
-
-        public virtual bool AsBool
-        {
-            get
-            {
-                bool b;
-                return bool.TryParse(Value, out b) ? b : AsDouble != 0.0;
-            }
-        }
+        public int AsInt { get { return (int)Number; } }
+        public float AsFloat { get { return (float)Number; } }
 
         public JSONArray AsArray { get { return this as JSONArray; } }
-        public JSONObject AsObject { get { return this as JSONObject; } }
 
         public virtual void Add(string key, JSONNode item) { }
 
@@ -57,22 +45,6 @@ namespace SimpleJSON
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
-        }
-
-        internal abstract void Write(StringBuilder sb);
-
-        public override string ToString()
-        {
-            StringBuilder sb = new StringBuilder();
-            Write(sb);
-            return sb.ToString();
-        }
-
-        static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-
-        internal static void Quote(StringBuilder sb, string s)
-        {
-            sb.Append(JsonSerializer.Serialize(s, Plain));
         }
 
         public static JSONNode Parse(string json)
@@ -134,30 +106,10 @@ namespace SimpleJSON
             return !(a == b);
         }
 
-        public override bool Equals(object obj)
-        {
-            return this == obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
         public static implicit operator string(JSONNode d)
         {
             return IsNull(d) ? null : d.Value;
         }
-
-        public static implicit operator JSONNode(string s)
-        {
-            return s == null ? new JSONNull() : new JSONString(s);
-        }
-
-        public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(float n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(double n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(bool b) { return new JSONBool(b); }
     }
 
     public class JSONArray : JSONNode
@@ -167,17 +119,6 @@ namespace SimpleJSON
         public override JSONNode this[int index]
         {
             get { return index >= 0 && index < items.Count ? items[index] : JSONMissing.Node; }
-            set
-            {
-                if (index >= 0 && index < items.Count)
-                {
-                    items[index] = value ?? new JSONNull();
-                }
-                else
-                {
-                    Add(value);
-                }
-            }
         }
 
         public override int Count { get { return items.Count; } }
@@ -191,17 +132,6 @@ namespace SimpleJSON
         {
             return items.GetEnumerator();
         }
-
-        internal override void Write(StringBuilder sb)
-        {
-            sb.Append('[');
-            for (int i = 0; i < items.Count; i++)
-            {
-                if (i > 0) sb.Append(',');
-                items[i].Write(sb);
-            }
-            sb.Append(']');
-        }
     }
 
     public class JSONObject : JSONNode
@@ -211,23 +141,14 @@ namespace SimpleJSON
         public override JSONNode this[string key]
         {
             get { JSONNode n; return key != null && items.TryGetValue(key, out n) ? n : JSONMissing.Node; }
-            set { Add(key, value); }
         }
 
         public override JSONNode this[int index]
         {
             get { return index >= 0 && index < items.Count ? items.GetAt(index).Value : JSONMissing.Node; }
-            set
-            {
-                if (index >= 0 && index < items.Count)
-                {
-                    items.SetAt(index, value ?? new JSONNull());
-                }
-            }
         }
 
         public override int Count { get { return items.Count; } }
-        public override IEnumerable<string> Keys { get { return items.Keys; } }
 
         public override void Add(string key, JSONNode item)
         {
@@ -237,21 +158,6 @@ namespace SimpleJSON
         public override IEnumerator<JSONNode> GetEnumerator()
         {
             return items.Values.GetEnumerator();
-        }
-
-        internal override void Write(StringBuilder sb)
-        {
-            sb.Append('{');
-            bool first = true;
-            foreach (KeyValuePair<string, JSONNode> p in items)
-            {
-                if (!first) sb.Append(',');
-                first = false;
-                Quote(sb, p.Key);
-                sb.Append(':');
-                p.Value.Write(sb);
-            }
-            sb.Append('}');
         }
     }
 
@@ -264,12 +170,7 @@ namespace SimpleJSON
             data = s ?? "";
         }
 
-        public override string Value { get { return data; } set { data = value ?? ""; } }
-
-        internal override void Write(StringBuilder sb)
-        {
-            Quote(sb, data);
-        }
+        public override string Value { get { return data; } }
     }
 
     public class JSONNumber : JSONNode
@@ -284,15 +185,9 @@ namespace SimpleJSON
         public override string Value
         {
             get { return data.ToString("R", CultureInfo.InvariantCulture); }
-            set { double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out data); }
         }
 
-        public override double AsDouble { get { return data; } }
-
-        internal override void Write(StringBuilder sb)
-        {
-            sb.Append(Value);
-        }
+        internal override double Number { get { return data; } }
     }
 
     public class JSONBool : JSONNode
@@ -304,42 +199,18 @@ namespace SimpleJSON
             data = b;
         }
 
-        public override string Value { get { return data ? "true" : "false"; } set { bool.TryParse(value, out data); } }
-        public override bool AsBool { get { return data; } }
-        public override double AsDouble { get { return data ? 1.0 : 0.0; } }
-
-        internal override void Write(StringBuilder sb)
-        {
-            sb.Append(Value);
-        }
+        public override string Value { get { return data ? "true" : "false"; } }
+        internal override double Number { get { return data ? 1.0 : 0.0; } }
     }
 
     public class JSONNull : JSONNode
     {
         public override string Value { get { return "null"; } }
-
-        internal override void Write(StringBuilder sb)
-        {
-            sb.Append("null");
-        }
     }
 
     // What a missing key or index gives: equal to null, empty value, read-only.
     sealed class JSONMissing : JSONNode
     {
         internal static readonly JSONMissing Node = new JSONMissing();
-
-        internal override void Write(StringBuilder sb)
-        {
-            sb.Append("null");
-        }
-    }
-
-    public static class JSON
-    {
-        public static JSONNode Parse(string json)
-        {
-            return JSONNode.Parse(json);
-        }
     }
 }

@@ -14,16 +14,14 @@ public class Behaviour : Component
         get { return m_Enabled; }
         set { if (m_Enabled != value) { m_Enabled = value; Engine.Refresh(go, this); } }
     }
-    public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
 {
     public static void print(object message) { Debug.Log(message); }
 
-    public Coroutine StartCoroutine(IEnumerator routine) => StartCo(routine, null);
-    public Coroutine StartCoroutine(string methodName) => StartCo(Engine.Call(this, methodName, null, true) as IEnumerator, methodName);
-    Coroutine StartCo(IEnumerator e, string n)
+    public Coroutine StartCoroutine(IEnumerator routine) => StartCo(routine);
+    Coroutine StartCo(IEnumerator e)
     {
         if (e == null) return null;
         if (dead || !go.activeInHierarchy)
@@ -31,15 +29,14 @@ public class MonoBehaviour : Behaviour
             Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
             return null;
         }
-        var c = new Coroutine { owner = this, root = e, label = n };
+        var c = new Coroutine { owner = this };
         c.stack.Push(e);
         Engine.routines.Add(c);
         c.Advance();
         return c;
     }
-    public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(c => c.owner == this && c.root == routine); }
-    public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(c => c == routine); }
-    public void StopCoroutine(string methodName) { Engine.StopRoutines(c => c.owner == this && c.label == methodName); }
+    // As in Unity, a name stops only coroutines started by that name; none are started by name here.
+    public void StopCoroutine(string methodName) { }
     public void StopAllCoroutines() { Engine.StopRoutines(c => c.owner == this); }
 
     public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
@@ -47,10 +44,7 @@ public class MonoBehaviour : Behaviour
     {
         Engine.invokes.Add(new Engine.Inv { owner = this, method = methodName, due = Time.t + Math.Max(0, time), rate = repeatRate });
     }
-    public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
     public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-    public bool IsInvoking() => Engine.invokes.Exists(i => i.owner == this);
-    public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
 }
 
 public class YieldInstruction { }
@@ -64,19 +58,14 @@ public class WaitForSecondsRealtime : CustomYieldInstruction
     public override bool keepWaiting => Time.u < until;
 }
 
-public abstract class CustomYieldInstruction : IEnumerator
+public abstract class CustomYieldInstruction
 {
     public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public virtual void Reset() { }
 }
 
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
-    internal IEnumerator root;
-    internal string label;
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
     internal bool done;
     internal object wait;      // what it waits for
@@ -103,7 +92,7 @@ public sealed class Coroutine : YieldInstruction
             if (done) return;
             if (!more) { stack.Pop(); continue; }
             object y = e.Current;
-            if (y is IEnumerator sub && !(y is CustomYieldInstruction)) { stack.Push(sub); continue; }
+            if (y is IEnumerator sub) { stack.Push(sub); continue; }
             wait = y;
             frame = Time.frameCount + 1;
             if (y is WaitForSeconds w) until = Time.t + w.s;

@@ -44,7 +44,6 @@ public static class Engine
             }
         return null;
     }
-    public static string PathOf(GameObject g) => g.transform.par == null ? g.name : PathOf(g.transform.par.go) + "/" + g.name;
 
     public static void Clear()
     {
@@ -130,7 +129,6 @@ public static class Engine
     public static void PressKey(KeyCode key) { Input.queued.Add(key); }
     public static void Touch(Vector2 point)
     {
-        Input.mousePosition = point;
         Input.queued.Add(KeyCode.Mouse0);
     }
 
@@ -138,8 +136,8 @@ public static class Engine
     {
         Vector3 pa = a.transform.position, pb = b.transform.position, d = (pa - pb).normalized, mid = (pa + pb) / 2;
         if (d == Vector3.zero) d = Vector3.up;
-        SendAll(a, "OnCollisionEnter", new Collision(b, d * speed, mid, d));
-        SendAll(b, "OnCollisionEnter", new Collision(a, -d * speed, mid, -d));
+        SendAll(a, "OnCollisionEnter", new Collision(b, d * speed, mid));
+        SendAll(b, "OnCollisionEnter", new Collision(a, -d * speed, mid));
     }
     public static void Trigger(GameObject a, GameObject b)
     {
@@ -330,8 +328,6 @@ public static class Time
     internal static double t, u;
     static float scale = 1;
     public static float time => (float)t;
-    public static float unscaledTime => (float)u;
-    public static float realtimeSinceStartup => (float)u;
     public static float deltaTime { get; internal set; } = 1f / 60;
     public static float unscaledDeltaTime { get; internal set; } = 1f / 60;
     public static float fixedDeltaTime { get; set; } = 1f / 60;
@@ -347,38 +343,28 @@ public static class Time
 
 public static class Input
 {
-    internal static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>();
-    public static Vector3 mousePosition { get; internal set; }
+    internal static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
     public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-    public static bool GetKey(KeyCode key) => down.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-    public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-    public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-    public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
     internal static void NewFrame()
     {
-        up = prev;
         down = queued;
         queued = new HashSet<KeyCode>();
     }
     internal static void EndFrame()
     {
-        prev = down;
         down = new HashSet<KeyCode>();
-        up = new HashSet<KeyCode>();
     }
     internal static void Reset()
     {
-        queued.Clear(); down.Clear(); up.Clear(); prev.Clear();
-        mousePosition = Vector3.zero;
+        queued.Clear(); down.Clear();
     }
 }
 
 public enum KeyCode
 {
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+    Return = 13, Escape = 27, Space = 32,
     Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
     A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-    Mouse0 = 323, Mouse1, Mouse2
+    Mouse0 = 323
 }

@@ -15,8 +15,6 @@ public class Object
 
     internal virtual Object Named => this;
     public string name { get { return Named.nm; } set { Named.nm = value; } }
-    public int GetInstanceID() => id;
-    public override string ToString() => dead ? "null" : name + " (" + GetType().FullName + ")";
     public override bool Equals(object o) => o is Object x ? this == x : o == null && dead;
     public override int GetHashCode() => id;
 
@@ -32,13 +30,9 @@ public class Object
 
     public static void Destroy(Object obj) { Engine.DestroyLater(obj, -1); }
     public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
-    public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-    public static void DontDestroyOnLoad(Object obj) { }
 
-    public static Object Instantiate(Object original) => Clone(original, null, false, null);
     public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
     {
@@ -156,7 +150,6 @@ public sealed class GameObject : Object
     public string tag = "Untagged";
     public int layer;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name, params Type[] components)
     {
         nm = name;
@@ -207,11 +200,6 @@ public sealed class GameObject : Object
         foreach (Component c in comps) if (!c.dead && c is T t) res.Add(t);
         return res.ToArray();
     }
-    public T GetComponentInChildren<T>(bool includeInactive = false)
-    {
-        T[] all = GetComponentsInChildren<T>(includeInactive);
-        return all.Length > 0 ? all[0] : default(T);
-    }
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
         var res = new List<T>();
@@ -246,12 +234,7 @@ public class Component : Object
     internal virtual bool En => true;
     public GameObject gameObject => go;
     public Transform transform => go?.transform;
-    public string tag { get { return go.tag; } set { go.tag = value; } }
     public bool CompareTag(string t) => go.tag == t;
-    public Component GetComponent(Type t) => go.GetComponent(t);
     public T GetComponent<T>() => go.GetComponent<T>();
     public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
 }

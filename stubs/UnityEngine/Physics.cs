@@ -5,27 +5,23 @@ using System.Linq;
 
 namespace UnityEngine;
 
-public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+public enum ForceMode { Force = 0, Impulse = 1 }
 
 public class Rigidbody : Component
 {
     public Vector3 velocity, angularVelocity;
-    public float mass = 1, drag, angularDrag = 0.05f;
-    public bool useGravity = true, isKinematic;
+    public float mass = 1;
+    public bool isKinematic;
     public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-    public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
     Vector3 Change(Vector3 f, ForceMode mode)
     {
         switch (mode)
         {
             case ForceMode.Force: return f / mass * Time.fixedDeltaTime;
-            case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-            case ForceMode.Impulse: return f / mass;
-            default: return f;
+            default: return f / mass;
         }
     }
     public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
-    public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mode); }
     public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
     {
         Vector3 d = position - (explosionPosition - Vector3.up * upwardsModifier);
@@ -56,39 +52,16 @@ public class Collider : Component
 }
 public class BoxCollider : Collider
 {
-    public Vector3 center, size = Vector3.one;
-    internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = size; }
-}
-public class SphereCollider : Collider
-{
-    public Vector3 center;
-    public float radius = 0.5f;
-    public override Bounds bounds
-    {
-        get
-        {
-            Vector3 s = transform.lossyScale;
-            float r = radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-            return new Bounds(transform.TransformPoint(center), Vector3.one * 2 * r);
-        }
-    }
-}
-public class CapsuleCollider : Collider
-{
-    public Vector3 center;
-    public float radius = 0.5f, height = 2;
-    internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); }
+    public Vector3 size = Vector3.one;
+    internal override void Box(out Vector3 c, out Vector3 s) { c = Vector3.zero; s = size; }
 }
 
 public struct Bounds
 {
     public Vector3 center, extents;
     public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
-    public Vector3 size { get { return extents * 2; } set { extents = value / 2; } }
     public Vector3 min => center - extents;
     public Vector3 max => center + extents;
-    public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-    public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
     public void Encapsulate(Vector3 p)
     {
         Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p);
@@ -101,53 +74,45 @@ public struct Ray
 {
     public Vector3 origin, direction;
     public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-    public Vector3 GetPoint(float distance) => origin + direction * distance;
 }
 
 public struct RaycastHit
 {
     public Collider collider;
-    public Vector3 point, normal;
     public float distance;
-    public Transform transform => collider?.transform;
-    public Rigidbody rigidbody => collider?.attachedRigidbody;
 }
 
 public struct LayerMask
 {
     public int value;
-    public static implicit operator int(LayerMask l) => l.value;
     public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 }
 
 public struct ContactPoint
 {
-    public Vector3 point, normal;
+    public Vector3 point;
 }
 
 public class Collision
 {
-    internal Collision(GameObject other, Vector3 relVel, Vector3 point, Vector3 normal)
+    internal Collision(GameObject other, Vector3 relVel, Vector3 point)
     {
         gameObject = other;
-        collider = other.GetComponent<Collider>();
+        Collider collider = other.GetComponent<Collider>();
         rigidbody = collider != null ? collider.attachedRigidbody : other.GetComponentInParent<Rigidbody>(true);
         relativeVelocity = relVel;
-        contacts = new[] { new ContactPoint { point = point, normal = normal } };
+        contacts = new[] { new ContactPoint { point = point } };
     }
     public readonly GameObject gameObject;
-    public readonly Collider collider;
     public readonly Rigidbody rigidbody;
     public readonly Vector3 relativeVelocity;
     public readonly ContactPoint[] contacts;
-    public Transform transform => gameObject.transform;
 }
 
 public class Joint : Component
 {
     public Rigidbody connectedBody;
     public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
-    public Vector3 anchor;
 }
 public struct JointMotor
 {
@@ -157,11 +122,10 @@ public struct JointMotor
 public class HingeJoint : Joint
 {
     public JointMotor motor;
-    public bool useMotor, useSpring;
+    public bool useMotor;
 }
 public class CharacterJoint : Joint { }
 public class FixedJoint : Joint { }
-public class SpringJoint : Joint { }
 
 public static class Physics
 {
@@ -178,7 +142,6 @@ public static class Physics
         {
             Bounds b = c.bounds;
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
-            Vector3 n = Vector3.zero;
             bool miss = false;
             for (int a = 0; a < 3 && !miss; a++)
             {
@@ -186,13 +149,13 @@ public static class Physics
                 if (Math.Abs(d) < 1e-9f) { miss = o < lo || o > hi; continue; }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
                 if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                if (t1 > near) { near = t1; n = Vector3.zero; n[a] = d > 0 ? -1 : 1; }
+                if (t1 > near) near = t1;
                 far = Math.Min(far, t2);
                 miss = near > far;
             }
             if (miss || near < 0 || near > maxDistance || (any && near >= hitInfo.distance)) continue;
             any = true;
-            hitInfo = new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near), normal = n };
+            hitInfo = new RaycastHit { collider = c, distance = near };
         }
         return any;
     }
@@ -228,8 +191,7 @@ public static class Physics
 
 public class Camera : Behaviour
 {
-    public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
-    public bool orthographic;
+    public float fieldOfView = 60, nearClipPlane = 0.3f;
     public static Camera main
     {
         get
@@ -245,18 +207,18 @@ public class Camera : Behaviour
         }
     }
     float Aspect => (float)Screen.width / Screen.height;
-    float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+    float Half => Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
     public Ray ScreenPointToRay(Vector3 p)
     {
         float x = (p.x / Screen.width * 2 - 1) * Half * Aspect, y = (p.y / Screen.height * 2 - 1) * Half;
-        Vector3 d = new Vector3(x, y, 1), o = orthographic ? new Vector3(x, y, nearClipPlane) : d * nearClipPlane;
+        Vector3 d = new Vector3(x, y, 1), o = d * nearClipPlane;
         Quaternion r = transform.rotation;
-        return new Ray(transform.position + r * o, orthographic ? r * Vector3.forward : r * d);
+        return new Ray(transform.position + r * o, r * d);
     }
     public Vector3 WorldToScreenPoint(Vector3 v)
     {
         Vector3 l = Quaternion.Inverse(transform.rotation) * (v - transform.position);
-        float k = orthographic ? 1 : l.z;
+        float k = l.z;
         return new Vector3((l.x / (k * Half * Aspect) + 1) / 2 * Screen.width, (l.y / (k * Half) + 1) / 2 * Screen.height, l.z);
     }
 }

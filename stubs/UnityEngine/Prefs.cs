@@ -55,17 +55,13 @@ public static class PlayerPrefs
     public static void SetInt(string key, int value) { Set(key, value); }
     public static void SetFloat(string key, float value) { Set(key, value); }
     public static void SetString(string key, string value) { Set(key, value ?? ""); }
-    public static bool HasKey(string key) => Data.ContainsKey(key);
     public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-    public static void DeleteAll() { Data.Clear(); Save(); }
 }
 
 public class TextAsset : Object
 {
-    public TextAsset() { }
     public TextAsset(string text) { this.text = text; }
     public string text { get; private set; } = "";
-    public byte[] bytes => Encoding.UTF8.GetBytes(text);
 }
 
 public static class Resources
@@ -84,13 +80,13 @@ public static class Resources
     public static T Load<T>(string path) where T : Object => Load(path) as T;
 }
 
-public class WWW : CustomYieldInstruction, IDisposable
+public class WWW : CustomYieldInstruction
 {
     public WWW(string url)
     {
-        this.url = url;
         try
         {
+            byte[] bytes;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) })
@@ -102,15 +98,11 @@ public class WWW : CustomYieldInstruction, IDisposable
         catch (Exception e)
         {
             error = e.Message;
-            bytes = new byte[0];
             text = "";
         }
     }
-    public string url { get; }
     public string text { get; }
-    public byte[] bytes { get; }
     public string error { get; }
-    public bool isDone => true;
-    public override bool keepWaiting => !isDone;
-    public void Dispose() { }
+    // Done at once: the download finishes in the constructor.
+    public override bool keepWaiting => false;
 }

@@ -30,7 +30,6 @@ public class Transform : Component, IEnumerable
     public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
     public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
     public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 up => rotation * Vector3.up;
     public Vector3 right => rotation * Vector3.right;
 
     public Vector3 TransformPoint(Vector3 p)
@@ -47,7 +46,6 @@ public class Transform : Component, IEnumerable
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
     public Transform parent { get { return par; } set { SetParent(value, true); } }
-    public Transform root { get { Transform t = this; while (t.par != null) t = t.par; return t; } }
     public void SetParent(Transform p) { SetParent(p, true); }
     public void SetParent(Transform p, bool worldPositionStays)
     {
@@ -82,7 +80,6 @@ public class Transform : Component, IEnumerable
         }
         return t;
     }
-    public int GetSiblingIndex() => Siblings.IndexOf(this);
     public void SetSiblingIndex(int i)
     {
         List<Transform> s = Siblings;
@@ -90,7 +87,6 @@ public class Transform : Component, IEnumerable
         s.Insert(Mathf.Clamp(i, 0, s.Count), this);
     }
     public void SetAsFirstSibling() { SetSiblingIndex(0); }
-    public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
     public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
     public void LookAt(Transform target) { LookAt(target.position); }
@@ -100,5 +96,4 @@ public class Transform : Component, IEnumerable
     }
     public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
     public void Translate(Vector3 t) { position += TransformDirection(t); }
-    public void Rotate(Vector3 euler) { lr *= Quaternion.Euler(euler); }
 }
