@@ -197,7 +197,7 @@ public static class Scene
                 }
                 Transform t = Child(f.Name, item ? null : parent);
                 value = type == typeof(GameObject) ? t : t.gameObject.AddComponent(type);
-                if (type == typeof(GameObject) && (depth > 0 || c is EndgameUI))
+                if (type == typeof(GameObject) && (depth > 0 || c is EndgameUI && f.Name != "thisUI"))
                 {
                     // A marker of an item (lock, sale, in use) or an end-screen button, badge or
                     // dialog shows as a blank sprite of its name.
