@@ -61,10 +61,10 @@ public static class Scene
         api.menuUI = (MenuUI)singles[typeof(MenuUI)];
         api.shopCoinUI = (ShopCoinUI)singles[typeof(ShopCoinUI)];
 
-        gc.DollPool = Pool("characters", id => Doll(id));
-        gc.VehiclePool = Pool("vehicles", id => id == 0 ? null : Vehicle(id));
-        gc.ListMap = Pool("levels", id => Map(id));
-        gc.ListProp = Pool("props", id => id < 0 ? null : Prop(id, Table("props")[id + 1]["kind"]));
+        gc.DollPool = Pool("characters", item => Doll(item["id"].AsInt));
+        gc.VehiclePool = Pool("vehicles", item => item["id"].AsInt == 0 ? null : Vehicle(item["id"].AsInt));
+        gc.ListMap = Pool("levels", item => Map(item["id"].AsInt));
+        gc.ListProp = Pool("props", item => item["id"].AsInt < 0 ? null : Prop(item["id"].AsInt, item["kind"]));
         gc.uis = ui;
         gc.ScoreData = Child("ScoreData", singles[typeof(ScoreUI)].transform).gameObject;
         gc.gridHud = Child("HUD", ui.transform).gameObject.AddComponent<UIGrid>();
@@ -116,12 +116,12 @@ public static class Scene
         return JSONNode.Parse(Resources.Load<TextAsset>(name).text).AsArray;
     }
 
-    static T[] Pool<T>(string table, Func<int, T> make) where T : Component
+    static T[] Pool<T>(string table, Func<JSONNode, T> make) where T : Component
     {
         List<T> list = new List<T>();
         foreach (JSONNode item in Table(table))
         {
-            T c = make(item["id"].AsInt);
+            T c = make(item);
             if (c != null)
             {
                 list.Add(Prefab(c.gameObject).GetComponent<T>());
