@@ -21,9 +21,11 @@ public class ShopCoinUI : GameUI {
 	void Update () {
 		if (currentCoinOnUi != GameData.Instance.Coin) {
 			// Lerp clamps t to 0..1, so the label moves a fraction of the gap each frame. Going
-			// from 0 to 100 with step 500 at 0.016 s gives t = 0.08 and a label of 8.
+			// from 0 to 100 with step 500 at 0.016 s gives t = 0.08 and a label of 8. A move of
+			// under one coin still moves it one, so the label always reaches the coins.
 			float t = Mathf.Abs((step_ChangeCoin*Time.deltaTime) / (GameData.Instance.Coin - currentCoinOnUi));
 			int c = (int)Mathf.Lerp(currentCoinOnUi, GameData.Instance.Coin, t);
+			if (c == currentCoinOnUi) c += (int)Mathf.Sign(GameData.Instance.Coin - currentCoinOnUi);
 			ShowCoinLabel(c);
 		}
 	}

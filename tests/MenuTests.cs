@@ -173,5 +173,8 @@ public class MenuJobs : SceneTest
         Assert.Equal(300, seen);
         Run("wait 1");
         Assert.Equal("300", Label("UI/ShopCoinUI/lbCoin"));
+        GameData.Instance.Coin += 6;
+        Run("wait 1");
+        Assert.Equal("306", Label("UI/ShopCoinUI/lbCoin"));
     }
 }
