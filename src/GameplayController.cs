@@ -927,7 +927,7 @@ public class GameplayController : MonoBehaviour
             {
                 list.Add(map.MapID);
             }
-            else
+            else if (GData.checkHasMap(map.MapID))
             {
                 ownedlist.Add(map.MapID);
             }

@@ -96,9 +96,11 @@ public class MenuJobs : SceneTest
     {
         Assert.False(Find(B).activeInHierarchy);
         Run(M + "CollectPrize");
-        Assert.Equal("Bundle 2 Ninja Wheelchair", Label(B + "/lbBundle") + " " + Label(B + "/lbChar") + " " + Label(B + "/lbVehicle"));
+        Assert.Equal("Bundle 2 Stairs Ninja Wheelchair", Label(B + "/lbBundle") + " " + Label(B + "/lbMap") + " " + Label(B + "/lbChar") + " " + Label(B + "/lbVehicle"));
         Run("click UI/BundleUI Hide", M + "showBundleButton");
         Assert.True(Find(B + "/lbMap").activeInHierarchy);
+        Run("click UI/BundleUI Hide", M + "Play");
+        Assert.Equal("30%", Label(T + "MenuLevel/grShopScroll/grShop/mapItem(Clone)#1/lbSale"));
     }
 
     [Fact]
