@@ -126,8 +126,8 @@ public class EndgameUI : GameUI
             // The goal reward is paid before LoadNewGoalData replaces nextGoal, so the reward
             // belongs to the goal just completed.
             GameData.Instance.Coin += GameplayController.instance.CurrentGoal._reward;
-            yield return new WaitForSeconds(0.5f);
             GameplayController.instance.LoadNewGoalData();
+            yield return new WaitForSeconds(0.5f);
             Goal newGoal = GameplayController.instance.CurrentGoal;
 
             goalUI.SetUI(newGoal._type, newGoal._goalString, 0, newGoal._amount, newGoal._reward);

@@ -81,6 +81,13 @@ public class EndScreen : EndScene
             Assert.Equal(10, GameData.Instance.goalid);
             Assert.Equal(reset == 1 ? 0 : 5, GameData.Instance.apk);
         }
+        // A quick Again still finds the next goal loaded.
+        GameData.Instance.goalid = 1;
+        GameData.Instance.apk = 0;
+        Restart();
+        Round(40, 5.3f);
+        Run(E + "Again");
+        Assert.StartsWith("Break", Label("UI/IngameUI/thisUI/pnlGoal/goalUI/goalName"));
     }
 
     bool DialogAfter(int rounds)
