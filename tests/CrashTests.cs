@@ -87,6 +87,7 @@ public class CrashRound : CrashScene
         Assert.Equal(1, Daily(DAILYGOAL.MAKEFLIP));
         GameConfig.Instance.MODEL_CURRENT_VEHICLE = 1;
         Start();
+        Run("breakjoint Vehicle1(Clone)/WheelFL 5000");
         Play();
         Goal(GOALTYPE.VEHICLEPART);
         Run("breakjoint Vehicle1(Clone)/WheelFL 1000", "breakjoint Vehicle1(Clone)/WheelFL 5000");

@@ -146,6 +146,9 @@ public static class Engine
     }
     public static void BreakJoint(GameObject a, float force)
     {
+        // The solver puts no force on the joints of a kinematic body, so none of them breaks.
+        Rigidbody body = a.GetComponent<Rigidbody>();
+        if (body != null && body.isKinematic) return;
         foreach (Joint j in a.GetComponents<Joint>())
             if (j.breakForce <= force)
             {
