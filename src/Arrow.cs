@@ -107,6 +107,7 @@ public class Arrow : MonoBehaviour
 		else
 		{
 			Rigidbody attachedRigidbody = target.attachedRigidbody;
+			_flying = false;
 			Collider component2 = GetComponent<Collider>();
 			if (component2 != null)
 			{
@@ -116,7 +117,6 @@ public class Arrow : MonoBehaviour
 			}
 			if (attachedRigidbody != null)
 			{
-				_flying = false;
 				base.transform.parent = attachedRigidbody.transform;
 				DollPart component3 = attachedRigidbody.GetComponent<DollPart>();
 				target.attachedRigidbody.AddForce(base.transform.forward * 50f * _force);

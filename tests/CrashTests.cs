@@ -173,6 +173,10 @@ public class CrashHazards : CrashScene
         Play();
         Run("trigger " + M + "ArrowLauncher " + D + "Hips", "wait 0.1");
         Assert.Equal(1, Arrows());
+        Run("trigger Arrow(Clone) " + M + "Bouncy");
+        Vector3 stuck = Find("Arrow(Clone)").transform.position;
+        Run("wait 1");
+        Assert.Equal(stuck, Find("Arrow(Clone)").transform.position);
         Vector3 pad = Find(M + "Bouncy").transform.position;
         Run("collide " + D + "Head " + M + "Bouncy 3");
         Assert.Equal(Vector3.zero, V);
