@@ -297,6 +297,7 @@ public class IngameUI : GameUI
         pnlShopInspect.SetActive(true);
         pnlShopCharacter.SetActive(false);
         btnBack.gameObject.SetActive(true);
+        btnSwitchCam.SetActive(true);
     }
 
     public void UseCharacter(int id, CharacterItem currentItem)
@@ -397,6 +398,7 @@ public class IngameUI : GameUI
         pnlShopInspect.SetActive(true);
         pnlShopVehicle.SetActive(false);
         btnBack.gameObject.SetActive(true);
+        btnSwitchCam.SetActive(true);
     }
 
     public void UseVehicle(int id, VehicleItem currentItem)
@@ -438,10 +440,16 @@ public class IngameUI : GameUI
         pnlShopVehicle.SetActive(false);
         pnlShopProp.SetActive(true);
 
-        // The list is built once, so the using marks reflect the first obstacle opened, not later
-        // ones.
+        // The list is built once; later openings move the using mark to this obstacle's prop.
         if (grProp.transform.childCount != 0)
         {
+            foreach (PropItem propItem in grProp.gameObject.GetComponentsInChildren<PropItem>(true))
+            {
+                bool inUse = propItem.id == (_currentObstacle.CurrentPlaceProp != null ? _currentObstacle.CurrentPlaceProp.PropID : -1);
+                propItem.isUsing.SetActive(inUse);
+                if (inUse)
+                    itemUsingProp = propItem;
+            }
             return;
         }
 
@@ -489,6 +497,7 @@ public class IngameUI : GameUI
     {
         pnlShopInspect.SetActive(true);
         pnlShopProp.SetActive(false);
+        btnSwitchCam.SetActive(true);
     }
 
     public void UseProp(int id, PropItem currentItem)

@@ -123,6 +123,7 @@ public class ReadyProps : ReadyScene
         Assert.Equal(0, obs[1].CurrentPlaceProp.PropID);
         Assert.Equal(1, Daily(DAILYGOAL.USEPROP));
         Pick(obs[0], 1);
+        Assert.True(On("UI/IngameUI/thisUI/btnSwitchCam"));
         Prop placed = obs[0].CurrentPlaceProp;
         Assert.Equal(obs[0].transform.position, placed.transform.position);
         Pick(obs[0], 0);

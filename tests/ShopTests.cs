@@ -119,7 +119,8 @@ public class ShopActorTests : ShopTest
         Assert.Contains("1[-][FFFFFFFF]/2", Label(Ch + "#2/itemCharacterWatch"));
         Run("click " + Ch + "#2 ClickItem", "click " + Ch + "#2 ClickItem");
         Assert.Equal(2, gc.activeDoll.DollID);
-        Run("click " + Ch + "#1 ClickItem");
+        Run("click " + Ch + "#1 ClickItem", "click UI/IngameUI HideCharacters");
+        Assert.True(On("UI/IngameUI/thisUI/btnSwitchCam"));
         Start();
         Assert.Equal(1, gc.activeDoll.DollID);
         Assert.Equal(new List<int> { 0, 1 }, GameData.Instance.unlockCharacter);
@@ -141,6 +142,8 @@ public class ShopActorTests : ShopTest
         Run("click " + Vh + "#3 ClickItem");
         Assert.Contains("1[-][FFFFFFFF]/3", Label(Vh + "#3/itemVehicleWatch"));
         Assert.Single(log.FindAll(l => l == "Rewarded video shown"));
+        Run("click UI/IngameUI HideVehicle");
+        Assert.True(On("UI/IngameUI/thisUI/btnSwitchCam"));
         Start();
         Assert.Equal(1, gc.activeVehicle.VehicleID);
         Play("ShowVehicle");
