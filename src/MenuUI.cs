@@ -126,10 +126,12 @@ public class MenuUI : GameUI {
         if (GameConfig.Instance.sound)
         {
             GameConfig.Instance.sound = false;
+            gameplayController.bgMusic.Stop();
         }
         else
         {
             GameConfig.Instance.sound = true;
+            gameplayController.bgMusic.Play();
         }
 
         sprSound1.spriteName = GameConfig.Instance.sound ? "volum1" : "volum2";

@@ -37,6 +37,10 @@ public class MenuJobs : SceneTest
     [Fact]
     public void SettingsFlipAndStayFlipped()
     {
+        Run(M + "Sound");
+        Assert.False(gc.bgMusic.isPlaying);
+        Run(M + "Sound");
+        Assert.True(gc.bgMusic.isPlaying);
         Run(M + "Sound", M + "Vibrate", M + "Slow", M + "ParticleEffect");
         Start();
         foreach (string[] s in new[] { new[] { "Sound", "volum2" }, new[] { "Viple", "vible2" }, new[] { "Slow", "oc-sen2" }, new[] { "ParticleEff", "k2" } })
