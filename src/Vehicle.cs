@@ -72,6 +72,11 @@ public class Vehicle : MonoBehaviour
             }
             return;
         }
+        // Sound turned back on restarts the engine audio stopped above.
+        if (!EngineRunAudio.audio.isPlaying)
+        {
+            EngineRunAudio.Play(GameData.Instance.VOLUME_3D_MULTIPLIER);
+        }
         // EngineRunAudio.isPlaying is used as a stopped flag here: StartSimulate clears it and
         // Stop sets it, so pitch only follows speed while the vehicle is running.
         if (EngineRunAudio.isPlaying == false)
