@@ -57,6 +57,11 @@ public class Bouncy : MonoBehaviour
 			}
 			part._body.AddForce(_normal, ForceMode.Impulse);
 		}
+		else
+		{
+			// Only the contact that set the lockout clears it.
+			yield break;
+		}
 		// Realtime wait, so the lockout ignores slow motion and time scale.
 		yield return new WaitForSecondsRealtime(0.25f);
 		_bounceThisBone.Remove(part._holder);
