@@ -46,7 +46,7 @@ public class EndgameUI : GameUI
         coinx2 = playerScore.TotalScore/50;
         var isHighscore = GameData.Instance.SaveMapBest(gamePlayController.activeMap.MapID, playerScore.TotalScore);
         highScore.SetActive(isHighscore);
-        highTweener.gameObject.SetActive(false);
+        highTweener.gameObject.SetActive(isHighscore);
         if (isHighscore)
         {
 			// This counts as a new best only if SaveMapBest returns true for this map and score.
