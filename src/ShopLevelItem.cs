@@ -75,7 +75,10 @@ public class ShopLevelItem : MonoBehaviour {
 			saleIcon.SetActive(true);
 			lbSale.text = _currentsalepercent + "%";
 			price = Mathf.RoundToInt((_price * (100 - _currentsalepercent)) * 0.01f);
-			lbPrice.text = "" + price;
+			// Only the number changes, so a "Video: " or "Dollar: " label keeps its prefix.
+			lbPrice.text = lbPrice.text.Replace("" + _price, "" + price);
+			if (_type == 1)
+				UpdateVideoAmount();
 		} else {
 			saleIcon.SetActive(false);
 		}
