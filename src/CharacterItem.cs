@@ -38,7 +38,7 @@ public class CharacterItem : MonoBehaviour {
         }
     }
 
-    public void SetItem(int _id, int _price, int _purchasetype, bool _using,IngameUI iui,int freeId, int vehicleId)
+    public void SetItem(int _id, int _price, int _purchasetype, bool _using,IngameUI iui,int saleId, int salePercent)
     {
         ingameUI = iui; 
         id = _id;
@@ -79,11 +79,11 @@ public class CharacterItem : MonoBehaviour {
 
         // The discount applies only to the chosen free id and only when the percent is above 0.
         // Example: a price of 200 with 30 gives round(200*70*0.01) = 140.
-        if (_id == freeId && vehicleId > 0)
+        if (_id == saleId && salePercent > 0)
         {
             saleIcon.SetActive(true);
-            lbSale.text = vehicleId + "%";
-            price = Mathf.RoundToInt(price * (100 - vehicleId) * 0.01f);
+            lbSale.text = salePercent + "%";
+            price = Mathf.RoundToInt(price * (100 - salePercent) * 0.01f);
             itemCharacterPrice.text = string.Empty + price;
         }
         else

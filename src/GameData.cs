@@ -190,10 +190,10 @@ public class GameData : MonoBehaviour
         PlayerPrefs.SetString(key, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
     }
 
-    // Discount offers "id:percent" for characters (ERE), maps (SRE) and vehicles (VRE).
-    public static string EREfreeIDNeedHas { get { return PlayerPrefs.GetString("erefreeidneedhas", "-1:0"); } set { PlayerPrefs.SetString("erefreeidneedhas", value); } }
-    public static string SREfreeIDNeedHas { get { return PlayerPrefs.GetString("srefreeidneedhas", "-1:0"); } set { PlayerPrefs.SetString("srefreeidneedhas", value); } }
-    public static string VREfreeIDNeedHas { get { return PlayerPrefs.GetString("vrefreeidneedhas", "-1:0"); } set { PlayerPrefs.SetString("vrefreeidneedhas", value); } }
+    // Discount offers "id:percent" for characters, maps and vehicles.
+    public static string CharacterSale { get { return PlayerPrefs.GetString("erefreeidneedhas", "-1:0"); } set { PlayerPrefs.SetString("erefreeidneedhas", value); } }
+    public static string MapSale { get { return PlayerPrefs.GetString("srefreeidneedhas", "-1:0"); } set { PlayerPrefs.SetString("srefreeidneedhas", value); } }
+    public static string VehicleSale { get { return PlayerPrefs.GetString("vrefreeidneedhas", "-1:0"); } set { PlayerPrefs.SetString("vrefreeidneedhas", value); } }
 
     /// <summary>
     /// The day's bundle "map:char:vehicle:flag"; flag 0 means it may be shown.

@@ -246,14 +246,14 @@ public class IngameUI : GameUI
         btnBack.gameObject.SetActive(false);
 
         // The stored value has the form "character:discount"; the second field is passed on as
-        // haveFreeVehicle. A value without a colon makes the index 1 lookup throw.
-        int haveFreeCharacter = int.Parse(GameData.EREfreeIDNeedHas.Split(':')[0]);
-        int haveFreeVehicle = int.Parse(GameData.EREfreeIDNeedHas.Split(':')[1]);
+        // salePercent. A value without a colon makes the index 1 lookup throw.
+        int saleId = int.Parse(GameData.CharacterSale.Split(':')[0]);
+        int salePercent = int.Parse(GameData.CharacterSale.Split(':')[1]);
         // -1 means no character is picked for the discount yet, so one the player does not own is
         // chosen.
-        if (haveFreeCharacter == -1)
+        if (saleId == -1)
         {
-            haveFreeCharacter = gamelayManager.GetDollNotOwned();
+            saleId = gamelayManager.GetDollNotOwned();
         }
 
         // The list is built only once; later openings reuse the existing items, so their prices,
@@ -270,7 +270,7 @@ public class IngameUI : GameUI
             int _purchasetype = item["purchasetype"].AsInt;
 
             CharacterItem characterItem = Instantiate(itemStick, grStick.transform) as CharacterItem;
-            characterItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasDoll(_id),this, haveFreeCharacter, haveFreeVehicle);
+            characterItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasDoll(_id),this, saleId, salePercent);
 
             // Marks the spawned doll as the one in use and keeps its item so the mark can be moved
             // later.
@@ -340,11 +340,11 @@ public class IngameUI : GameUI
         btnBack.gameObject.SetActive(false);
 
         // Same "vehicle:discount" parsing as in ShowCharacters.
-        int haveFreeCharacter = int.Parse(GameData.VREfreeIDNeedHas.Split(':')[0]);
-        int haveFreeVehicle = int.Parse(GameData.VREfreeIDNeedHas.Split(':')[1]);
-        if (haveFreeCharacter == -1)
+        int saleId = int.Parse(GameData.VehicleSale.Split(':')[0]);
+        int salePercent = int.Parse(GameData.VehicleSale.Split(':')[1]);
+        if (saleId == -1)
         {
-            haveFreeCharacter = gamelayManager.GetVehicleNotOwned();
+            saleId = gamelayManager.GetVehicleNotOwned();
         }
 
         if (grVehicle.transform.childCount != 0)
@@ -359,7 +359,7 @@ public class IngameUI : GameUI
             int _purchasetype = item["purchasetype"].AsInt;
 
             VehicleItem vehicleItem = Instantiate(itemVehicle, grVehicle.transform) as VehicleItem;
-            vehicleItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasVehicle(_id), this, haveFreeCharacter, haveFreeVehicle);
+            vehicleItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasVehicle(_id), this, saleId, salePercent);
 
             // With no vehicle spawned, the item with id 0 is marked as in use.
             if (gamelayManager.activeVehicle != null)

@@ -82,7 +82,7 @@ public class MenuUI : GameUI {
             ShowSaleBundle(currentBundleID);
     }
 
-    public void OnDoneDiscountFromAPI(int discountMap, int discountChar, int discoutVehicle)
+    public void OnDoneDiscountFromAPI(int discountMap, int discountChar, int discountVehicle)
     {
         // Today's date at midnight, so the checks below run at most once per calendar day.
         DateTime datetime = new DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
@@ -91,9 +91,9 @@ public class MenuUI : GameUI {
             GameData.dateGetEndlesssMap = datetime;
             // -1 in the first field means the discounted item is not picked yet; the readers
             // choose one they do not own. Example: a character discount of 30 gives "-1:30".
-            GameData.EREfreeIDNeedHas = "-1:" + discountChar;
-            GameData.SREfreeIDNeedHas = "-1:" + discountMap;
-            GameData.VREfreeIDNeedHas = "-1:" + discoutVehicle;
+            GameData.CharacterSale = "-1:" + discountChar;
+            GameData.MapSale = "-1:" + discountMap;
+            GameData.VehicleSale = "-1:" + discountVehicle;
         }
     }
 
@@ -269,16 +269,16 @@ public class MenuUI : GameUI {
         ShowMenu.SetActive(false);
         MenuLevel.SetActive(true);
 
-        // Stored as "free:owner"; -1 in the first field picks a map the player does not own.
-        int currentMapSaveFree = int.Parse(GameData.SREfreeIDNeedHas.Split(':')[0]);
-        int currentMapSaveOwner = int.Parse(GameData.SREfreeIDNeedHas.Split(':')[1]);
+        // Stored as "map:discount"; -1 in the first field picks a map the player does not own.
+        int saleId = int.Parse(GameData.MapSale.Split(':')[0]);
+        int salePercent = int.Parse(GameData.MapSale.Split(':')[1]);
 
-        if (currentMapSaveFree == -1)
+        if (saleId == -1)
         {
-            currentMapSaveFree = gameplayController.GetMapNotOwned();
+            saleId = gameplayController.GetMapNotOwned();
         }
 
-        Debug.Log(currentMapSaveFree + ":" + currentMapSaveOwner);
+        Debug.Log(saleId + ":" + salePercent);
 
         // On later openings only the item to center on is refreshed; map 0 is never centered and
         // resets the scroll instead.
@@ -302,7 +302,7 @@ public class MenuUI : GameUI {
                 int _purchasetype = item["purchasetype"].AsInt;
 
                 ShopLevelItem shopLevelItem = Instantiate(mapItem, grShop.transform) as ShopLevelItem;
-                shopLevelItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasMap(_id),this, currentMapSaveFree, currentMapSaveOwner);
+                shopLevelItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasMap(_id),this, saleId, salePercent);
 
                 if (_id == gameplayController.activeMap.MapID)
                 {

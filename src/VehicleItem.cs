@@ -38,7 +38,7 @@ public partial class VehicleItem : MonoBehaviour
         }
     }
 
-    public void SetItem(int _id, int _price, int _purchasetype, bool _using, IngameUI iui, int freeChar, int vehicleId)
+    public void SetItem(int _id, int _price, int _purchasetype, bool _using, IngameUI iui, int saleId, int salePercent)
     {
         ingameUI = iui;
         id = _id;
@@ -77,13 +77,13 @@ public partial class VehicleItem : MonoBehaviour
         SetSprite(GameData.Instance.const_language_items_key_1);
 
         transform.localScale = Vector3.one;
-        // The discount needs the sale id to match and the percent (vehicleId) to be above 0.
+        // The discount needs the sale id to match and the percent to be above 0.
         // Example: 100 with 20 gives 80.
-        if (_id == freeChar && vehicleId > 0)
+        if (_id == saleId && salePercent > 0)
         {
             saleIcon.SetActive(true);
-            lbSale.text = vehicleId + "%";
-            price = Mathf.RoundToInt(price * (100 - vehicleId) * 0.01f);
+            lbSale.text = salePercent + "%";
+            price = Mathf.RoundToInt(price * (100 - salePercent) * 0.01f);
             itemVehiclePrice.text = string.Empty + price;
         }
         else

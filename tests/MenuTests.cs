@@ -115,16 +115,16 @@ public class MenuJobs : SceneTest
         Assert.Equal("Ramp", Label(B + "/lbMap"));
         Assert.Equal("30%", Label(L + "lbSale"));
         Assert.Equal("1400", Label(L + "lbPrice"));
-        Assert.Equal("-1:20 -1:40", GameData.EREfreeIDNeedHas + " " + GameData.VREfreeIDNeedHas);
+        Assert.Equal("-1:20 -1:40", GameData.CharacterSale + " " + GameData.VehicleSale);
         Assert.Equal("+1200", Label(P));
-        GameData.SREfreeIDNeedHas = "-1:5";
+        GameData.MapSale = "-1:5";
         Start();
-        Assert.Equal("-1:5", GameData.SREfreeIDNeedHas);
+        Assert.Equal("-1:5", GameData.MapSale);
         GameData.dateGetEndlesssMap = Yesterday;
         gc = Scene.Build(prefs);
         GlobalVariable.FEED_URL = "file:///nowhere/feed.json";
         Engine.Run(0.1f);
-        Assert.Equal("-1:5", GameData.SREfreeIDNeedHas);
+        Assert.Equal("-1:5", GameData.MapSale);
         Assert.Equal("+1000", Label(P));
     }
 
@@ -153,10 +153,10 @@ public class MenuJobs : SceneTest
         g.apk = 12.5f;
         GameConfig.Instance.MODEL_CURRENT_VEHICLE = 2;
         GameData.currentTimeDailyBonus = DateTime.Today.AddDays(1);
-        GameData.EREfreeIDNeedHas = "3:15";
+        GameData.CharacterSale = "3:15";
         Start();
         g = GameData.Instance;
-        Assert.Equal("42 0:0,3:0 0,2 0,2 0,2 0,2 5 2 1 12.5 2 3:15", string.Join(" ", g.Coin, J(g.listLockGear), J(g.unlockCharacter), J(g.unlockVehicle), J(g.unlockProp), J(g.buycoinforthefirsttime), g.goalid, g.progressstep, g.isreskipset, g.apk, GameConfig.Instance.MODEL_CURRENT_VEHICLE, GameData.EREfreeIDNeedHas));
+        Assert.Equal("42 0:0,3:0 0,2 0,2 0,2 0,2 5 2 1 12.5 2 3:15", string.Join(" ", g.Coin, J(g.listLockGear), J(g.unlockCharacter), J(g.unlockVehicle), J(g.unlockProp), J(g.buycoinforthefirsttime), g.goalid, g.progressstep, g.isreskipset, g.apk, GameConfig.Instance.MODEL_CURRENT_VEHICLE, GameData.CharacterSale));
         Assert.Equal(DateTime.Today.AddDays(1), GameData.currentTimeDailyBonus);
     }
 

@@ -20,7 +20,7 @@ public class ShopLevelTests : ShopTest
     public void LevelsListAndOpen()
     {
         GameData.Instance.listLockGear = new List<string> { "0:0", "2:0" };
-        GameData.SREfreeIDNeedHas = "1:30";
+        GameData.MapSale = "1:30";
         Run("click UI/MenuUI Play");
         Assert.Equal("Stairs", Label(Lv + "#1/lbName"));
         Assert.Equal("350", Label(Lv + "#1/lbPrice"));
@@ -43,7 +43,7 @@ public class ShopLevelTests : ShopTest
     public void BuyLevelWithCoinsAndVideos()
     {
         GameData.Instance.Coin = 1000;
-        GameData.SREfreeIDNeedHas = "1:30";
+        GameData.MapSale = "1:30";
         Run("click UI/MenuUI Play", "click " + Lv + "#1 ClickItem");
         Assert.Equal("Do you want to buy Stairs?", Label("UI/ConfirmShopUI/thisUI/content"));
         Run("click UI/ConfirmShopUI Yes");
@@ -131,7 +131,7 @@ public class ShopActorTests : ShopTest
     {
         GameData.Instance.Coin = 1000;
         GameData.Instance.unlockCharacter = new List<int> { 0, 1 };
-        GameData.EREfreeIDNeedHas = "2:20";
+        GameData.CharacterSale = "2:20";
         Play("ShowVehicle");
         Assert.Equal("40%", Label(Vh + "#1/lbSale"));
         Assert.Equal("240", Label(Vh + "#1/itemVehiclePrice"));
