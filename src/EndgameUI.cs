@@ -36,7 +36,7 @@ public class EndgameUI : GameUI
         gamePlayController = GameplayController.instance;
     }
 
-    public void Show(PlayerScore playerScore, Goal oldGoal, float temp)
+    public void Show(PlayerScore playerScore, Goal oldGoal, float goalProgress)
     {
         watchReplayButton.SetActive(false);
         X2Button.SetActive(false);
@@ -72,7 +72,7 @@ public class EndgameUI : GameUI
         UILabel[] labels = new UILabel[]{damage, air, flip, breakbone, vehicleBreak, tearBonus, totalCoin};
         int[] numbers = new int[]{playerScore.DamageScore, playerScore.AirScore, playerScore.FlipScore, playerScore.BreakScore, playerScore.VehicleScore, playerScore.TearScore, coinx2};
         StartCoroutine(coroShowLabel(labels, numbers));
-        StartCoroutine(coroShowGoal(temp, GameplayController.instance.CurrentGoal._amount));
+        StartCoroutine(coroShowGoal(goalProgress, GameplayController.instance.CurrentGoal._amount));
         this.Show();
         ShowRateDialog();
     }

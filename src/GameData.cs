@@ -150,12 +150,12 @@ public class GameData : MonoBehaviour
         return true;
     }
 
-    // Goal chain state: goalid 1..12 (GOALTYPE), progressstep = reward multiplier, isreskipset 1 = instant.
+    // Goal chain state: goalid 1..12 (GOALTYPE), progressstep = reward multiplier, instantGoal 1 = instant.
     public byte goalid { get { return (byte)PlayerPrefs.GetInt("goalid", 1); } set { PlayerPrefs.SetInt("goalid", value); } }
     public int progressstep { get { return PlayerPrefs.GetInt("progressstep", 0); } set { PlayerPrefs.SetInt("progressstep", value); } }
-    public byte isreskipset { get { return (byte)PlayerPrefs.GetInt("isreskipset", 0); } set { PlayerPrefs.SetInt("isreskipset", value); } }
+    public byte instantGoal { get { return (byte)PlayerPrefs.GetInt("isreskipset", 0); } set { PlayerPrefs.SetInt("isreskipset", value); } }
 
-    public float apk { get { return PlayerPrefs.GetFloat("apk", 0f); } set { PlayerPrefs.SetFloat("apk", value); } }
+    public float goalProgress { get { return PlayerPrefs.GetFloat("apk", 0f); } set { PlayerPrefs.SetFloat("apk", value); } }
 
     /// <summary>
     /// Adds to today's count of a daily goal, saved as "yyyyMMdd:count" under "dailygoal" + goal;

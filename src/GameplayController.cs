@@ -112,7 +112,7 @@ public class GameplayController : MonoBehaviour
 
             if (OnGoalChange != null)
             {
-                OnGoalChange(currenGoal, GData.apk);
+                OnGoalChange(currenGoal, GData.goalProgress);
             }
         }
     }
@@ -179,7 +179,7 @@ public class GameplayController : MonoBehaviour
                 Time.timeScale = 1;
                 PreGameUI.Hide();
                 GamingUI.Hide();
-                PostGameUI.Show(currentplayerscore, CurrentGoal, GData.apk);
+                PostGameUI.Show(currentplayerscore, CurrentGoal, GData.goalProgress);
                 ScoreData.SetActive(true);
                 followplayer.Inspect(false);
                 break;
@@ -254,7 +254,7 @@ public class GameplayController : MonoBehaviour
         // The overview anchor must have at least one child.
         followplayer.SetMapOverviewPosition(activeMap.OverviewAnchor.GetChild(0).localPosition);
         followplayer.additionalAnchor = activeMap.CinematicView;
-        CurrentGoal = CreateGoal(GData.goalid, GData.progressstep, GData.isreskipset == 1, 3);
+        CurrentGoal = CreateGoal(GData.goalid, GData.progressstep, GData.instantGoal == 1, 3);
         followplayer.ResetCamera();
 
         scrUI.ChangeBest(GData.getMapBest(activeMap.MapID));
@@ -691,23 +691,23 @@ public class GameplayController : MonoBehaviour
         buttonDismount.SetActive(true);
     }
     /// <summary>
-    /// lastgoal holds this run's progress only; it is folded into apk here, after the distance for
-    /// a VELOCITY goal has been added. StartGame zeroes lastgoal again for the next run.
+    /// lastgoal holds this run's progress only; it is folded into goalProgress here, after the
+    /// distance for a VELOCITY goal has been added. StartGame zeroes lastgoal again for the next run.
     /// </summary>
     public void EndGame(Vector3 endpirate)
     {
         uis.SetActive(true);
         AddGoal(activeDoll.distanceTraveled, GOALTYPE.VELOCITY);
-        GData.apk += GData.lastgoal;
+        GData.goalProgress += GData.lastgoal;
         gameplayState = GAMEPLAYSTATE.ENDGAME;
     }
     public bool CheckGoalStatus()
     {
-        return CheckGoal(GData.apk, currenGoal);
+        return CheckGoal(GData.goalProgress, currenGoal);
     }
     public void LoadNewGoalData()
     {
-        CurrentGoal = CreateGoal(GData.goalid, GData.progressstep, GData.isreskipset == 1, 0);
+        CurrentGoal = CreateGoal(GData.goalid, GData.progressstep, GData.instantGoal == 1, 0);
         GData.lastgoal = 0;
     }
     /// <summary>
@@ -762,16 +762,16 @@ public class GameplayController : MonoBehaviour
     /// _delay is not read here; the goal depends only on the id, the starting progress and the
     /// reset flag.
     /// </summary>
-    public Goal CreateGoal(byte goalid, int startprogress, bool issetseldomreset, float _delay)
+    public Goal CreateGoal(byte goalid, int rewardMultiplier, bool instant, float _delay)
     {
         Debug.Log("Current Goal: " + ((GOALTYPE)goalid));
-        Goal newgoal = new Goal((GOALTYPE)goalid, startprogress, issetseldomreset);
+        Goal newgoal = new Goal((GOALTYPE)goalid, rewardMultiplier, instant);
         return newgoal;
     }
     /// <summary>
     /// Progress counts only when the type matches the active goal, so AddScore can call this for
-    /// several types and at most one of them takes effect. Listeners get the running total apk +
-    /// lastgoal, not the amount added.
+    /// several types and at most one of them takes effect. Listeners get the running total
+    /// goalProgress + lastgoal, not the amount added.
     /// </summary>
     public void AddGoal(float _add, GOALTYPE type)
     {
@@ -781,15 +781,15 @@ public class GameplayController : MonoBehaviour
 
             if (OnGoalChange != null)
             {
-                OnGoalChange(currenGoal,GData.apk + GData.lastgoal);
+                OnGoalChange(currenGoal,GData.goalProgress + GData.lastgoal);
             }
         }
     }
     /// <summary>
     /// On completion the goal id climbs 1..12; after 12 the progress step increases and the id
     /// wraps to 1, so 12 -&gt; 1 with progressstep + 1. Goal 7 always resets on failure, other
-    /// goals get a random 0 or 1 for isreskipset. apk returns to 0 on success, and also on failure
-    /// when isreskipset is 1, so accumulated progress is lost for that goal.
+    /// goals get a random 0 or 1 for instantGoal. goalProgress returns to 0 on success, and also
+    /// on failure when instantGoal is 1, so accumulated progress is lost for that goal.
     /// </summary>
     bool CheckGoal(float current, Goal _goal)
     {
@@ -807,20 +807,20 @@ public class GameplayController : MonoBehaviour
             }
             if (GData.goalid == 7)
             {
-                GData.isreskipset = 1;
+                GData.instantGoal = 1;
             }
             else
             {
-                GData.isreskipset = (byte)UnityEngine.Random.Range(0, 2);
+                GData.instantGoal = (byte)UnityEngine.Random.Range(0, 2);
             }
-            GData.apk = 0;
+            GData.goalProgress = 0;
             return true;
         }
         else
         {
-            if (GData.isreskipset == 1)
+            if (GData.instantGoal == 1)
             {
-                GData.apk = 0;
+                GData.goalProgress = 0;
             }
             return false;
         }

@@ -72,7 +72,7 @@ public class IngameUI : GameUI
     {
         Goal goal = gamelayManager.CurrentGoal;
         goalUI.SetUI(goal._type, goal._goalString, 0, goal._amount, goal._reward);
-        OnGoalChange(goal, GameData.Instance.apk);
+        OnGoalChange(goal, GameData.Instance.goalProgress);
     }
 
     void OnDestroy()

@@ -61,29 +61,29 @@ public class EndScreen : EndScene
     public void GoalChainWrapsAndKeepsProgress()
     {
         GameData.Instance.goalid = 12;
-        GameData.Instance.apk = 30;
+        GameData.Instance.goalProgress = 30;
         Start();
         Assert.Equal("30/30", Label("UI/IngameUI/thisUI/lbGoalAmount"));
         Run(Play);
         Round();
         Assert.Equal(1, GameData.Instance.goalid);
         Assert.Equal(1, GameData.Instance.progressstep);
-        Assert.Equal(0, GameData.Instance.apk);
+        Assert.Equal(0, GameData.Instance.goalProgress);
         Assert.Equal(gc.currentplayerscore.TotalScore / 50 + 120, Coin);
         Assert.StartsWith("Score 1250 points", Label(Ui + "goalUI/goalName"));
         foreach (byte reset in new byte[] { 0, 1 })
         {
             GameData.Instance.goalid = 10;
-            GameData.Instance.apk = 5;
-            GameData.Instance.isreskipset = reset;
+            GameData.Instance.goalProgress = 5;
+            GameData.Instance.instantGoal = reset;
             Restart();
             Round();
             Assert.Equal(10, GameData.Instance.goalid);
-            Assert.Equal(reset == 1 ? 0 : 5, GameData.Instance.apk);
+            Assert.Equal(reset == 1 ? 0 : 5, GameData.Instance.goalProgress);
         }
         // A quick Again still finds the next goal loaded.
         GameData.Instance.goalid = 1;
-        GameData.Instance.apk = 0;
+        GameData.Instance.goalProgress = 0;
         Restart();
         Round(40, 5.3f);
         Run(E + "Again");

@@ -149,14 +149,14 @@ public class MenuJobs : SceneTest
         g.unlockCharacter = g.unlockVehicle = g.unlockProp = g.buycoinforthefirsttime = new List<int> { 0, 2 };
         g.goalid = 5;
         g.progressstep = 2;
-        g.isreskipset = 1;
-        g.apk = 12.5f;
+        g.instantGoal = 1;
+        g.goalProgress = 12.5f;
         GameConfig.Instance.MODEL_CURRENT_VEHICLE = 2;
         GameData.currentTimeDailyBonus = DateTime.Today.AddDays(1);
         GameData.CharacterSale = "3:15";
         Start();
         g = GameData.Instance;
-        Assert.Equal("42 0:0,3:0 0,2 0,2 0,2 0,2 5 2 1 12.5 2 3:15", string.Join(" ", g.Coin, J(g.listLockGear), J(g.unlockCharacter), J(g.unlockVehicle), J(g.unlockProp), J(g.buycoinforthefirsttime), g.goalid, g.progressstep, g.isreskipset, g.apk, GameConfig.Instance.MODEL_CURRENT_VEHICLE, GameData.CharacterSale));
+        Assert.Equal("42 0:0,3:0 0,2 0,2 0,2 0,2 5 2 1 12.5 2 3:15", string.Join(" ", g.Coin, J(g.listLockGear), J(g.unlockCharacter), J(g.unlockVehicle), J(g.unlockProp), J(g.buycoinforthefirsttime), g.goalid, g.progressstep, g.instantGoal, g.goalProgress, GameConfig.Instance.MODEL_CURRENT_VEHICLE, GameData.CharacterSale));
         Assert.Equal(DateTime.Today.AddDays(1), GameData.currentTimeDailyBonus);
     }
 

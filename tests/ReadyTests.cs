@@ -34,7 +34,7 @@ public class ReadyScreen : ReadyScene
     [Fact]
     public void GoalCamerasAndUiKey()
     {
-        GameData.Instance.apk = 250;
+        GameData.Instance.goalProgress = 250;
         Run("click UI/MenuUI StartGame");
         Assert.Equal("score", Find("UI/IngameUI/thisUI/pnlGoal/goalUI/goalIconSprite").GetComponent<UISprite>().spriteName);
         Assert.Equal("Score 1000 points", Label("UI/IngameUI/thisUI/pnlGoal/goalUI/goalName"));
