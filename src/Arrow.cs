@@ -126,7 +126,7 @@ public class Arrow : MonoBehaviour
 					component3.DirectDamage((int)(_force * _forceMultiplier * 0.5f));
 					target.attachedRigidbody.AddForce(base.transform.forward * 5f * _force);
 					GameplayController.instance.AddGoal(1f, GOALTYPE.ARROW);
-					GameplayController.instance.RungRungRung();
+					GameplayController.instance.Vibrate();
 					GameData.Instance.AddDailyGoal(DAILYGOAL.HITARROW, 1);
 				}
 			}

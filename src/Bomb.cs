@@ -50,7 +50,7 @@ public class Bomb : MonoBehaviour
 		// Marks exploded first so the chain reaction below cannot re-enter this bomb.
 		DisableIt();
 		_radbmSrc.Play(GameData.Instance.VOLUME_3D_MULTIPLIER);
-		GameplayController.instance.RungRungRung();
+		GameplayController.instance.Vibrate();
 		UnityEngine.Object.FindObjectOfType<CameraShake>().Shake(dmg, dur * 2f);
 		Collider[] array = Physics.OverlapSphere(base.transform.position, _range);
 		List<Rigidbody> list = new List<Rigidbody>();

@@ -13,7 +13,7 @@ public class GameConfig : MonoBehaviour
     }
 
     public bool sound { get { return GetBool("sound"); } set { SetBool("sound", value); } }
-    public bool vipple { get { return GetBool("vipple"); } set { SetBool("vipple", value); } }
+    public bool vibrate { get { return GetBool("vipple"); } set { SetBool("vipple", value); } }
     public bool changeSpped { get { return GetBool("changespped"); } set { SetBool("changespped", value); } }
     public bool isParticleEffect { get { return GetBool("isparticleeffect"); } set { SetBool("isparticleeffect", value); } }
 

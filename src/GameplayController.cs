@@ -645,9 +645,9 @@ public class GameplayController : MonoBehaviour
         }
         activeDoll.Eject();
     }
-    public void RungRungRung()
+    public void Vibrate()
     {
-        if (GameConfig.Instance.vipple)
+        if (GameConfig.Instance.vibrate)
         {
             Handheld.Vibrate();
         }

@@ -50,8 +50,8 @@ public class MenuUI : GameUI {
         sprSound1.spriteName = GameConfig.Instance.sound ? "volum1" : "volum2";
         sprSound2.spriteName = GameConfig.Instance.sound ? "volum1" : "volum2";
 
-        sprViple1.spriteName = GameConfig.Instance.vipple ? "vible" : "vible2";
-        sprViple2.spriteName = GameConfig.Instance.vipple ? "vible" : "vible2";
+        sprViple1.spriteName = GameConfig.Instance.vibrate ? "vible" : "vible2";
+        sprViple2.spriteName = GameConfig.Instance.vibrate ? "vible" : "vible2";
 
         sprSlow1.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
         sprSlow2.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
@@ -143,17 +143,17 @@ public class MenuUI : GameUI {
 
     void Vibrate()
     {
-        if (GameConfig.Instance.vipple)
+        if (GameConfig.Instance.vibrate)
         {
-            GameConfig.Instance.vipple = false;
+            GameConfig.Instance.vibrate = false;
         }
         else
         {
-            GameConfig.Instance.vipple = true;
+            GameConfig.Instance.vibrate = true;
         }
 
-        sprViple1.spriteName = GameConfig.Instance.vipple ? "vible" : "vible2";
-        sprViple2.spriteName = GameConfig.Instance.vipple ? "vible" : "vible2";
+        sprViple1.spriteName = GameConfig.Instance.vibrate ? "vible" : "vible2";
+        sprViple2.spriteName = GameConfig.Instance.vibrate ? "vible" : "vible2";
 
         sprViple1.MakePixelPerfect();
         sprViple2.MakePixelPerfect();
