@@ -17,7 +17,7 @@ public class DailyBonusItem : MonoBehaviour {
     private UILabel lbReward;
 
 
-    public void SetItem(int _day, int _reward, int currentDayCham, MenuUI mui)
+    public void SetItem(int _day, int _reward, int currentDay, MenuUI mui)
     {
         menuUI = mui;
         day = _day;
@@ -27,13 +27,13 @@ public class DailyBonusItem : MonoBehaviour {
         lbReward.text = string.Empty + _reward;
         // Past days are ticked and masked, today is ticked and unmasked, and future days are
         // masked and empty.
-        if (_day < currentDayCham)
+        if (_day < currentDay)
         {
             dautickduoi.SetActive(true);
             mask.SetActive(true);
             sprCham.spriteName = "chamday";
         }
-        else if (_day == currentDayCham)
+        else if (_day == currentDay)
         {
             dautickduoi.SetActive(true);
             mask.SetActive(false);

@@ -34,8 +34,8 @@ public class MenuUI : GameUI {
     private DailyBonusItem dailyItem;
     [SerializeField]
     private UIGrid grDaily;
-    private int currentChamDaily;
-    private bool slbViewingDaily;
+    private int currentDailyDay;
+    private bool isViewingDaily;
     [SerializeField]
     private ShopLevelItem mapItem;
     [SerializeField]
@@ -69,7 +69,7 @@ public class MenuUI : GameUI {
         sprParticleEff2.MakePixelPerfect();
 
         // Records whether the daily panel opened, so the bundle waits until it closes.
-        slbViewingDaily = ShowDaily();
+        isViewingDaily = ShowDaily();
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class MenuUI : GameUI {
     public void OnDoneLoadPackAPI(int id)
     {
         currentBundleID = id;
-        if (!slbViewingDaily)
+        if (!isViewingDaily)
             ShowSaleBundle(currentBundleID);
     }
 
@@ -213,20 +213,20 @@ public class MenuUI : GameUI {
             bgContainer.SetActive(true);
             // Advances to the next day and wraps to 0 after the last entry. Example: with 7
             // entries and a stored day of 6, the result is 0.
-            currentChamDaily = GameData.currentDayDailyBonus + 1;
-            if (currentChamDaily >= GameData.Instance.DailyBonus.Count)
-                currentChamDaily = 0;
+            currentDailyDay = GameData.currentDayDailyBonus + 1;
+            if (currentDailyDay >= GameData.Instance.DailyBonus.Count)
+                currentDailyDay = 0;
             foreach (var item in GameData.Instance.DailyBonus)
             {
                 int _day = item["day"].AsInt;
                 int _reward = item["reward"].AsInt;
 
                 DailyBonusItem dailyItem1 = Instantiate(dailyItem, grDaily.transform) as DailyBonusItem;
-                dailyItem1.SetItem(_day, _reward, currentChamDaily, this);
+                dailyItem1.SetItem(_day, _reward, currentDailyDay, this);
             }
 
             grDaily.Reposition();
-            slbViewingDaily = true;
+            isViewingDaily = true;
             return true;
         }
         return false;
@@ -234,7 +234,7 @@ public class MenuUI : GameUI {
 
     private void HideDaily()
     {
-        slbViewingDaily = false;
+        isViewingDaily = false;
         bgContainer.SetActive(false);
     }
 
@@ -252,10 +252,10 @@ public class MenuUI : GameUI {
             int _reward = item["reward"].AsInt;
 
             // Pays every entry whose day equals the current one.
-            if (_day == currentChamDaily)
+            if (_day == currentDailyDay)
             {
                 GameData.Instance.Coin += _reward;
-                GameData.currentDayDailyBonus = currentChamDaily;
+                GameData.currentDayDailyBonus = currentDailyDay;
                 HideDaily();
             }
         }
@@ -385,10 +385,10 @@ public class MenuUI : GameUI {
         gameplayController.SetCamera(0);
     }
 
-    public void ShowSaleBundle(int tongNgayChay)
+    public void ShowSaleBundle(int bundleId)
     {        
         // A bundle id of 0 means there is no bundle to show.
-        if (tongNgayChay == 0)
+        if (bundleId == 0)
             return;
         DateTime datetime = new DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
         if (GameData.currentTimeEndlesssBundle < datetime)
@@ -401,7 +401,7 @@ public class MenuUI : GameUI {
             GameData.endlessMapBundle = currentMapShow + ":" + currentCharShow + ":" + currentVehicleShow + ":0";
 
             GameData.currentTimeEndlesssBundle = datetime;
-            bundle.Show(tongNgayChay, currentMapShow, currentCharShow, currentVehicleShow);
+            bundle.Show(bundleId, currentMapShow, currentCharShow, currentVehicleShow);
         }
         else
         {
