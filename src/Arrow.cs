@@ -86,13 +86,13 @@ public class Arrow : MonoBehaviour
 	{
 		// Ignores triggers, other arrows (by name prefix), wheels and saws, so the arrow keeps
 		// flying through them.
-		if (target.isTrigger || target.name.StartsWith("Arrow") || (bool)target.GetComponent<VehicleWheel>() || (bool)target.GetComponent<Saw>())
+		if (target.isTrigger || target.name.StartsWith("Arrow") || target.GetComponent<VehicleWheel>() || target.GetComponent<Saw>())
 		{
 			return;
 		}
 		GetComponent<Collider>().isTrigger = false;
 		Bomb component = target.GetComponent<Bomb>();
-		if ((bool)component)
+		if (component)
 		{
 			component.Blow();
 			// Moving the arrow far below the level takes it out of view without destroying it.

@@ -35,7 +35,7 @@ public class ArrowLauncher : Prop
 			// Clears the list before the burst without destroying anything, so arrows tracked so
 			// far are no longer cleaned up by ClearList.
 			_launchedArrow.Clear();
-			if (!(col.attachedRigidbody == null) && (bool)col.attachedRigidbody.gameObject.GetComponent<DollPart>())
+			if (!(col.attachedRigidbody == null) && col.attachedRigidbody.gameObject.GetComponent<DollPart>())
 			{
 				Transform aim = col.attachedRigidbody.gameObject.GetComponent<DollPart>()._holder.aim;
 				Shoot(aim);

@@ -23,7 +23,7 @@ public class ConfirmShopUI : GameUI
         this.price = price;
         this.shopType = shopType;
         this.shopItem = shopItem;
-        content.text = string.Format((string)GameData.Instance.usingLangPack["doyouwant"], name);
+        content.text = string.Format(GameData.Instance.usingLangPack["doyouwant"], name);
         this.Show();
     }
 

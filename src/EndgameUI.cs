@@ -189,7 +189,7 @@ public class EndgameUI : GameUI
     {
         for (int i = 0; i < 10; i++)
         {
-            var game = Instantiate(phaohoaObject, thisUI.transform) as GameObject;
+            var game = Instantiate(phaohoaObject, thisUI.transform);
             game.transform.localScale = Vector3.one;
             game.transform.localPosition = new Vector3(UnityEngine.Random.Range(-500, 500),
             UnityEngine.Random.Range(-300, 300),

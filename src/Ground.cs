@@ -31,7 +31,7 @@ public class Ground : MonoBehaviour
 
 	public void ShowDust(Vector3 point, Collision c)
 	{
-		if ((bool)c.gameObject.GetComponent<VehiclePart>() || (bool)c.gameObject.GetComponent<DollPart>())
+		if (c.gameObject.GetComponent<VehiclePart>() || c.gameObject.GetComponent<DollPart>())
 		{
 			// Sums relative speed and the body's own speed, truncated to int, then compares
 			// against vMin (40).

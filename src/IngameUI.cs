@@ -269,7 +269,7 @@ public class IngameUI : GameUI
             int _price = item["price"].AsInt;
             int _purchasetype = item["purchasetype"].AsInt;
 
-            CharacterItem characterItem = Instantiate(itemStick, grStick.transform) as CharacterItem;
+            CharacterItem characterItem = Instantiate(itemStick, grStick.transform);
             characterItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasDoll(_id),this, saleId, salePercent);
 
             // Marks the spawned doll as the one in use and keeps its item so the mark can be moved
@@ -358,7 +358,7 @@ public class IngameUI : GameUI
             int _price = item["price"].AsInt;
             int _purchasetype = item["purchasetype"].AsInt;
 
-            VehicleItem vehicleItem = Instantiate(itemVehicle, grVehicle.transform) as VehicleItem;
+            VehicleItem vehicleItem = Instantiate(itemVehicle, grVehicle.transform);
             vehicleItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasVehicle(_id), this, saleId, salePercent);
 
             // With no vehicle spawned, the item with id 0 is marked as in use.
@@ -459,7 +459,7 @@ public class IngameUI : GameUI
             int _price = item["price"].AsInt;
             int _purchasetype = item["purchasetype"].AsInt;
 
-            PropItem propItem = Instantiate(itemProp, grProp.transform) as PropItem;
+            PropItem propItem = Instantiate(itemProp, grProp.transform);
             propItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasProp(_id),this);
 
             if (_currentObstacle.CurrentPlaceProp != null)

@@ -221,7 +221,7 @@ public class MenuUI : GameUI {
                 int _day = item["day"].AsInt;
                 int _reward = item["reward"].AsInt;
 
-                DailyBonusItem dailyItem1 = Instantiate(dailyItem, grDaily.transform) as DailyBonusItem;
+                DailyBonusItem dailyItem1 = Instantiate(dailyItem, grDaily.transform);
                 dailyItem1.SetItem(_day, _reward, currentDailyDay, this);
             }
 
@@ -301,7 +301,7 @@ public class MenuUI : GameUI {
                 int _price = item["price"].AsInt;
                 int _purchasetype = item["purchasetype"].AsInt;
 
-                ShopLevelItem shopLevelItem = Instantiate(mapItem, grShop.transform) as ShopLevelItem;
+                ShopLevelItem shopLevelItem = Instantiate(mapItem, grShop.transform);
                 shopLevelItem.SetItem(_id, _price, _purchasetype, GameData.Instance.checkHasMap(_id),this, saleId, salePercent);
 
                 if (_id == gameplayController.activeMap.MapID)

@@ -209,6 +209,6 @@ public class OnlineStage {
     }
 
     public override string ToString() {
-        return (string)(tempdate.Day + ":" + tempdate.Month + ":" + tempdate.Year + ":" + currentstage);
+        return tempdate.Day + ":" + tempdate.Month + ":" + tempdate.Year + ":" + currentstage;
     }
 }

@@ -43,7 +43,7 @@ public class PropItem : MonoBehaviour {
         foreach (var item in GameData.Instance.ListProp)
         {
             if (item["id"].AsInt == _id)
-                itemsPropName.text = (string)item["name"];
+                itemsPropName.text = item["name"];
         }
 
         switch (_purchasetype)

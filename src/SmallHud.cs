@@ -12,7 +12,7 @@ public class SmallHud : MonoBehaviour {
 
     public void Set(SCORETYPE type)
     {
-        lbScoreType.text = (string)GameData.Instance.usingLangPack[keys[(int)type]];
+        lbScoreType.text = GameData.Instance.usingLangPack[keys[(int)type]];
         Destroy(gameObject, 1.5f);
     }
 }

@@ -104,7 +104,7 @@ public class Vehicle : MonoBehaviour
             // Returns rather than skips: the first part that already has audio ends the loop, so
             // parts after it get none.
             if (vp.BreakAudio != null || vp.CrashAudio != null) return;
-            var audio = Object.Instantiate(original) as GameObject;
+            var audio = Object.Instantiate(original);
             audio.transform.parent = vp.transform;
             audio.transform.localPosition = Vector3.zero;
             audio.transform.localScale = Vector3.one;
