@@ -76,8 +76,7 @@ public class ArrowRain : MonoBehaviour
 		// _intervalTime is used as the volley count, not as a duration.
 		for (int i = 0; i < _intervalTime; i++)
 		{
-			int num = 3;
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < 3; j++)
 			{
 				// Arrows stay children of this object, so disabling it hides them and OnDisable
 				// destroys them.

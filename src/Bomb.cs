@@ -54,8 +54,7 @@ public class Bomb : MonoBehaviour
 		UnityEngine.Object.FindObjectOfType<CameraShake>().Shake(dmg, dur * 2f);
 		Collider[] array = Physics.OverlapSphere(base.transform.position, _range);
 		List<Rigidbody> list = new List<Rigidbody>();
-		Collider[] array2 = array;
-		foreach (Collider collider in array2)
+		foreach (Collider collider in array)
 		{
 			Rigidbody attachedRigidbody = collider.attachedRigidbody;
 			// De-duplicates bodies with several colliders so each is pushed only once.

@@ -33,8 +33,7 @@ public class CharacterItem : MonoBehaviour {
     {
         get
         {
-            string str = "charbuy" + id;
-            return str;
+            return "charbuy" + id;
         }
     }
 

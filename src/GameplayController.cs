@@ -765,8 +765,7 @@ public class GameplayController : MonoBehaviour
     public Goal CreateGoal(byte goalid, int rewardMultiplier, bool instant, float _delay)
     {
         Debug.Log("Current Goal: " + ((GOALTYPE)goalid));
-        Goal newgoal = new Goal((GOALTYPE)goalid, rewardMultiplier, instant);
-        return newgoal;
+        return new Goal((GOALTYPE)goalid, rewardMultiplier, instant);
     }
     /// <summary>
     /// Progress counts only when the type matches the active goal, so AddScore can call this for

@@ -503,8 +503,7 @@ public class IngameUI : GameUI
     public void UseProp(int id, PropItem currentItem)
     {
         // Needs ShowProps to have run first; a null obstacle here throws.
-        Obstacle ob = currentPlaceProp;
-        Prop prop = gamelayManager.GetProp(id, ob.transform);
+        Prop prop = gamelayManager.GetProp(id, currentPlaceProp.transform);
         currentPlaceProp.PlaceProp(prop);
 
         if (itemUsingProp != null)

@@ -47,12 +47,10 @@ public class OnlineReward : MonoBehaviour {
     /// </summary>
     OnlineStage tempOStage {
         get {
-            OnlineStage ostage = new OnlineStage(PlayerPrefs.GetString("OnlineReward", "18:12:1995:0"));
-            return ostage;
+            return new OnlineStage(PlayerPrefs.GetString("OnlineReward", "18:12:1995:0"));
         }
         set {
-            OnlineStage ostage = value;
-            ostage.Save();
+            value.Save();
         }
     }
     // Use this for initialization
@@ -63,8 +61,7 @@ public class OnlineReward : MonoBehaviour {
         DateTime temp = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
         // A stored day before today restarts progress at stage 0.
         if (tempOStage.tempdate < temp) {
-            OnlineStage tempos = new OnlineStage(temp, 0);
-            tempOStage = tempos;
+            tempOStage = new OnlineStage(temp, 0);
         }
         // The timer resumes from the threshold of the last collected stage. For example, stage 2
         // starts at 1200 s plus the time since launch.

@@ -32,8 +32,7 @@ public class ShopLevelItem : MonoBehaviour {
 	/// </summary>
 	string VideoKey {
 		get {
-			string key = "mapbuy" + id;
-			return key;
+			return "mapbuy" + id;
 		}
 	}
 

@@ -33,8 +33,7 @@ public partial class VehicleItem : MonoBehaviour
     {
         get
         {
-            string str = "vehiclebuy" + id;
-            return str;
+            return "vehiclebuy" + id;
         }
     }
 
