@@ -18,17 +18,17 @@ public class Bomb : MonoBehaviour
 
 	private float _range = 15f;
 
-	private RandomAudio _radbmSrc;
+	private RandomAudio _blastAudio;
 
 	private bool _exploded;
 
-	private float dmg = 0.1f;
+	private float shakeAmount = 0.1f;
 
-	private float dur = 0.5f;
+	private float shakeDuration = 0.5f;
 
 	private void Awake()
 	{
-		_radbmSrc = GetComponent<RandomAudio>();
+		_blastAudio = GetComponent<RandomAudio>();
 	}
 
 	private void OnCollisionEnter(Collision collision)
@@ -49,9 +49,9 @@ public class Bomb : MonoBehaviour
 		}
 		// Marks exploded first so the chain reaction below cannot re-enter this bomb.
 		DisableIt();
-		_radbmSrc.Play(GameData.Instance.VOLUME_3D_MULTIPLIER);
+		_blastAudio.Play(GameData.Instance.VOLUME_3D_MULTIPLIER);
 		GameplayController.instance.Vibrate();
-		UnityEngine.Object.FindObjectOfType<CameraShake>().Shake(dmg, dur * 2f);
+		UnityEngine.Object.FindObjectOfType<CameraShake>().Shake(shakeAmount, shakeDuration * 2f);
 		Collider[] array = Physics.OverlapSphere(base.transform.position, _range);
 		List<Rigidbody> list = new List<Rigidbody>();
 		foreach (Collider collider in array)

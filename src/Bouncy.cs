@@ -13,15 +13,15 @@ public class Bouncy : MonoBehaviour
 
 	private Vector3 _normal;
 
-	private RandomAudio _boncMdl;
+	private RandomAudio _bounceAudio;
 
-	private List<Doll> _bounceThisBone;
+	private List<Doll> _bouncingDolls;
 
 	private void Awake()
 	{
-		_boncMdl = GetComponent<RandomAudio>();
+		_bounceAudio = GetComponent<RandomAudio>();
 		_power = UnityEngine.Random.Range(50f, 70f);
-		_bounceThisBone = new List<Doll>();
+		_bouncingDolls = new List<Doll>();
 	}
 
 	private void OnCollisionEnter(Collision collision)
@@ -40,16 +40,16 @@ public class Bouncy : MonoBehaviour
 			{
 				collision.rigidbody.AddForce(_normal, ForceMode.Impulse);
 			}
-			_boncMdl.Play(1f);
+			_bounceAudio.Play(1f);
 		}
 	}
 
 	private IEnumerator coroBounce(DollPart part, Vector3 force)
 	{
 		// Only the first part of a ragdoll to touch the pad in the window triggers the bounce.
-		if (!_bounceThisBone.Contains(part._holder))
+		if (!_bouncingDolls.Contains(part._holder))
 		{
-			_bounceThisBone.Add(part._holder);
+			_bouncingDolls.Add(part._holder);
 			foreach (DollPart item in part._holder.ListPart)
 			{
 				// Zeroes every part first so the impulse is not fighting existing momentum.
@@ -64,6 +64,6 @@ public class Bouncy : MonoBehaviour
 		}
 		// Realtime wait, so the lockout ignores slow motion and time scale.
 		yield return new WaitForSecondsRealtime(0.25f);
-		_bounceThisBone.Remove(part._holder);
+		_bouncingDolls.Remove(part._holder);
 	}
 }
