@@ -51,7 +51,7 @@ public class EndgameUI : GameUI
         {
 			// This counts as a new best only if SaveMapBest returns true for this map and score.
 			GameObject.FindObjectOfType<ScoreUI>().ChangeBest(playerScore.TotalScore);
-            showPhaohoa();
+            showFireworks();
             highScore.GetComponent<TweenScale>().ResetToBeginning();
             highScore.GetComponent<TweenScale>().PlayForward();
             highScore.GetComponent<TweenAlpha>().ResetToBeginning();
@@ -177,15 +177,15 @@ public class EndgameUI : GameUI
         GameplayController.instance.ReplayPrevious();
     }
 
-    void showPhaohoa()
+    void showFireworks()
     {
         // StopAllCoroutines also stops the label and goal counters if either has started; Show
         // calls this before starting them.
         StopAllCoroutines();
-        StartCoroutine(coroPhaohoa());
+        StartCoroutine(coroFireworks());
     }
 
-    IEnumerator coroPhaohoa()
+    IEnumerator coroFireworks()
     {
         for (int i = 0; i < 10; i++)
         {

@@ -102,7 +102,7 @@ public class OnlineReward : MonoBehaviour {
         return 0;
     }
 
-    public void ShowDiaglog() {
+    public void ShowDialog() {
         int index = CheckTime(currentTime);
         int temp = tempOStage.currentstage;
         if (index > temp) {
@@ -143,7 +143,7 @@ public class OnlineReward : MonoBehaviour {
         collectLabel.gameObject.SetActive(true);
         timeRunOBJ.gameObject.SetActive(false);
         watchVideoID = collectid;
-        RungBox();
+        ShakeGiftBox();
     }
 
     void ShowTime() {
@@ -153,7 +153,7 @@ public class OnlineReward : MonoBehaviour {
         collectBox.enabled = false;
         collectLabel.gameObject.SetActive(false);
         timeRunOBJ.gameObject.SetActive(true);
-        NgungRungBox();
+        StopGiftBox();
     }
 
     bool hasReward() {
@@ -164,12 +164,12 @@ public class OnlineReward : MonoBehaviour {
         dialog.SetActive(false);
     }
 
-    void RungBox() {
+    void ShakeGiftBox() {
         giftBox.ResetToBeginning();
         giftBox.PlayForward();
     }
 
-    void NgungRungBox() {
+    void StopGiftBox() {
         giftBox.ResetToBeginning();
         giftBox.enabled = false;
     }

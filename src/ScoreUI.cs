@@ -26,10 +26,10 @@ public class ScoreUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the total is shown; plusplus is ignored.
+	/// Only the total is shown; added is ignored.
 	/// </summary>
-	public void OnScoreChange(int obj,int plusplus) {
-		lbScore.text = obj + "";
+	public void OnScoreChange(int total,int added) {
+		lbScore.text = total + "";
 	}
 
 	public void ChangeBest(int bestScore) {
