@@ -15,7 +15,7 @@ public class GameData : MonoBehaviour
     public event Action<int> OnChangeCoin;
 
     // Position = id for maps, characters and vehicles.
-    public List<JSONNode> ListMap, ListCharactor, ListVehicle, ListProp, DailyBonus, itemsCoin;
+    public List<JSONNode> ListMap, ListCharacter, ListVehicle, ListProp, DailyBonus, itemsCoin;
     public JSONNode usingLangPack;
     JSONNode poses;
 
@@ -29,7 +29,7 @@ public class GameData : MonoBehaviour
     {
         Instance = this;
         ListMap = LoadList("levels");
-        ListCharactor = LoadList("characters");
+        ListCharacter = LoadList("characters");
         ListVehicle = LoadList("vehicles");
         ListProp = LoadList("props");
         DailyBonus = LoadList("dailybonus");
@@ -129,8 +129,8 @@ public class GameData : MonoBehaviour
     }
 
     public string getLevelName(int id) { return ListMap[id]["name"].Value; }
-    public string getStickName(int id) { return ListCharactor[id]["name"].Value; }
-    public string getSkateboardName(int id) { return ListVehicle[id]["name"].Value; }
+    public string getStickName(int id) { return ListCharacter[id]["name"].Value; }
+    public string getVehicleName(int id) { return ListVehicle[id]["name"].Value; }
 
     public int getMapBest(int mapId)
     {

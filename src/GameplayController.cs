@@ -694,7 +694,7 @@ public class GameplayController : MonoBehaviour
     /// lastgoal holds this run's progress only; it is folded into goalProgress here, after the
     /// distance for a VELOCITY goal has been added. StartGame zeroes lastgoal again for the next run.
     /// </summary>
-    public void EndGame(Vector3 endpirate)
+    public void EndGame(Vector3 endPosition)
     {
         uis.SetActive(true);
         AddGoal(activeDoll.distanceTraveled, GOALTYPE.VELOCITY);
@@ -921,8 +921,8 @@ public class GameplayController : MonoBehaviour
         List<int> ownedlist = new List<int>();
         foreach (var map in ListMap)
         {
-            int prce = GData.ListMap[map.MapID]["purchasetype"].AsInt;
-            if (!GData.checkHasMap(map.MapID) && prce == 0)
+            int purchaseType = GData.ListMap[map.MapID]["purchasetype"].AsInt;
+            if (!GData.checkHasMap(map.MapID) && purchaseType == 0)
             {
                 list.Add(map.MapID);
             }
@@ -958,8 +958,8 @@ public class GameplayController : MonoBehaviour
         List<int> list = new List<int>();
         foreach (var doll in DollPool)
         {
-            int prce = GData.ListCharactor[doll.DollID]["purchasetype"].AsInt;
-            if (!GData.checkHasDoll(doll.DollID) && prce == 0)
+            int purchaseType = GData.ListCharacter[doll.DollID]["purchasetype"].AsInt;
+            if (!GData.checkHasDoll(doll.DollID) && purchaseType == 0)
             {
                 list.Add(doll.DollID);
             }
@@ -987,8 +987,8 @@ public class GameplayController : MonoBehaviour
         List<int> list = new List<int>();
         foreach (var vehi in VehiclePool)
         {
-            int prce = GData.ListVehicle[vehi.VehicleID]["purchasetype"].AsInt;
-            if (!GData.checkHasVehicle(vehi.VehicleID) && prce == 0)
+            int purchaseType = GData.ListVehicle[vehi.VehicleID]["purchasetype"].AsInt;
+            if (!GData.checkHasVehicle(vehi.VehicleID) && purchaseType == 0)
             {
                 list.Add(vehi.VehicleID);
             }

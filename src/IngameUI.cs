@@ -263,7 +263,7 @@ public class IngameUI : GameUI
             return;
         }
 
-        foreach (var item in GameData.Instance.ListCharactor)
+        foreach (var item in GameData.Instance.ListCharacter)
         {
             int _id = item["id"].AsInt;
             int _price = item["price"].AsInt;

@@ -51,7 +51,7 @@ public partial class VehicleItem : MonoBehaviour
             using_ = true;
         }
 
-        itemsVehicleName.text = GameData.Instance.getSkateboardName(_id);
+        itemsVehicleName.text = GameData.Instance.getVehicleName(_id);
 
         switch (_purchasetype)
         {
