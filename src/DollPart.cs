@@ -56,7 +56,7 @@ public class DollPart : GroundDetector
         gc.AddGoal(1, GOALTYPE.BONE);
         GameData.Instance.AddDailyGoal(DAILYGOAL.BREAKBONE, 1);
         gc.ShowBloodParticle(transform.position);
-        if (GameConfig.Instance.changeSpped)
+        if (GameConfig.Instance.changeSpeed)
         {
             gc.SlowTime();
         }

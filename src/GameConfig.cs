@@ -14,7 +14,7 @@ public class GameConfig : MonoBehaviour
 
     public bool sound { get { return GetBool("sound"); } set { SetBool("sound", value); } }
     public bool vibrate { get { return GetBool("vipple"); } set { SetBool("vipple", value); } }
-    public bool changeSpped { get { return GetBool("changespped"); } set { SetBool("changespped", value); } }
+    public bool changeSpeed { get { return GetBool("changespped"); } set { SetBool("changespped", value); } }
     public bool isParticleEffect { get { return GetBool("isparticleeffect"); } set { SetBool("isparticleeffect", value); } }
 
     public int MODEL_CURRENT_MAP { get { return PlayerPrefs.GetInt("model_current_map", 0); } set { PlayerPrefs.SetInt("model_current_map", value); } }

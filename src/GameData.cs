@@ -176,9 +176,9 @@ public class GameData : MonoBehaviour
     }
 
     // Day markers: the last day handled (date only); the default is before any real day.
-    public static DateTime dateGetEndlesssMap { get { return GetDate("dategetendlesssmap"); } set { SetDate("dategetendlesssmap", value); } }
+    public static DateTime discountDate { get { return GetDate("dategetendlesssmap"); } set { SetDate("dategetendlesssmap", value); } }
     public static DateTime currentTimeDailyBonus { get { return GetDate("currenttimedailybonus"); } set { SetDate("currenttimedailybonus", value); } }
-    public static DateTime currentTimeEndlesssBundle { get { return GetDate("currenttimeendlesssbundle"); } set { SetDate("currenttimeendlesssbundle", value); } }
+    public static DateTime bundleDate { get { return GetDate("currenttimeendlesssbundle"); } set { SetDate("currenttimeendlesssbundle", value); } }
 
     static DateTime GetDate(string key)
     {

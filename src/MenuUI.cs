@@ -53,8 +53,8 @@ public class MenuUI : GameUI {
         sprViple1.spriteName = GameConfig.Instance.vibrate ? "vible" : "vible2";
         sprViple2.spriteName = GameConfig.Instance.vibrate ? "vible" : "vible2";
 
-        sprSlow1.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
-        sprSlow2.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
+        sprSlow1.spriteName = GameConfig.Instance.changeSpeed ? "oc sen" : "oc-sen2";
+        sprSlow2.spriteName = GameConfig.Instance.changeSpeed ? "oc sen" : "oc-sen2";
 
         sprParticleEff1.spriteName = GameConfig.Instance.isParticleEffect ? "k1" : "k2";
         sprParticleEff2.spriteName = GameConfig.Instance.isParticleEffect ? "k1" : "k2";
@@ -86,9 +86,9 @@ public class MenuUI : GameUI {
     {
         // Today's date at midnight, so the checks below run at most once per calendar day.
         DateTime datetime = new DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
-        if (GameData.dateGetEndlesssMap < datetime)
+        if (GameData.discountDate < datetime)
         {
-            GameData.dateGetEndlesssMap = datetime;
+            GameData.discountDate = datetime;
             // -1 in the first field means the discounted item is not picked yet; the readers
             // choose one they do not own. Example: a character discount of 30 gives "-1:30".
             GameData.CharacterSale = "-1:" + discountChar;
@@ -161,17 +161,17 @@ public class MenuUI : GameUI {
 
     public void Slow()
     {
-        if (GameConfig.Instance.changeSpped)
+        if (GameConfig.Instance.changeSpeed)
         {
-            GameConfig.Instance.changeSpped = false;
+            GameConfig.Instance.changeSpeed = false;
         }
         else
         {
-            GameConfig.Instance.changeSpped = true;
+            GameConfig.Instance.changeSpeed = true;
         }
 
-        sprSlow1.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
-        sprSlow2.spriteName = GameConfig.Instance.changeSpped ? "oc sen" : "oc-sen2";
+        sprSlow1.spriteName = GameConfig.Instance.changeSpeed ? "oc sen" : "oc-sen2";
+        sprSlow2.spriteName = GameConfig.Instance.changeSpeed ? "oc sen" : "oc-sen2";
 
         sprSlow1.MakePixelPerfect();
         sprSlow2.MakePixelPerfect();
@@ -391,7 +391,7 @@ public class MenuUI : GameUI {
         if (bundleId == 0)
             return;
         DateTime datetime = new DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
-        if (GameData.currentTimeEndlesssBundle < datetime)
+        if (GameData.bundleDate < datetime)
         {
             int currentMapShow = gameplayController.GetMapNotOwned();
             int currentCharShow = gameplayController.GetDollNotOwned();
@@ -400,7 +400,7 @@ public class MenuUI : GameUI {
             // again the same day.
             GameData.endlessMapBundle = currentMapShow + ":" + currentCharShow + ":" + currentVehicleShow + ":0";
 
-            GameData.currentTimeEndlesssBundle = datetime;
+            GameData.bundleDate = datetime;
             bundle.Show(bundleId, currentMapShow, currentCharShow, currentVehicleShow);
         }
         else
@@ -434,7 +434,7 @@ public class MenuUI : GameUI {
 
             DateTime datetime = new DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
             GameData.endlessMapBundle = currentMapShow + ":" + currentCharShow + ":" + currentVehicleShow + ":0";
-            GameData.currentTimeEndlesssBundle = datetime;
+            GameData.bundleDate = datetime;
             bundle.Show(currentBundleID, currentMapShow, currentCharShow, currentVehicleShow, shopButton);
         }
     }

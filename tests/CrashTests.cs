@@ -67,7 +67,7 @@ public class CrashRound : CrashScene
         Assert.Equal(0.5f, Time.timeScale);
         Run("collide " + D + "Head " + M + "Ground 40");
         Assert.Equal(1, Daily(DAILYGOAL.BREAKBONE));
-        GameConfig.Instance.changeSpped = false;
+        GameConfig.Instance.changeSpeed = false;
         GameConfig.Instance.isParticleEffect = false;
         Run("wait 4", "collide " + D + "Spine " + M + "Ground 40");
         Assert.Equal(2, Daily(DAILYGOAL.BREAKBONE));

@@ -120,7 +120,7 @@ public class MenuJobs : SceneTest
         GameData.MapSale = "-1:5";
         Start();
         Assert.Equal("-1:5", GameData.MapSale);
-        GameData.dateGetEndlesssMap = Yesterday;
+        GameData.discountDate = Yesterday;
         gc = Scene.Build(prefs);
         GlobalVariable.FEED_URL = "file:///nowhere/feed.json";
         Engine.Run(0.1f);
