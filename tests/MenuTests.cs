@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MenuJobs : SceneTest
+public class MenuTests : SceneTest
 {
     const string M = "click UI/MenuUI ", T = "UI/MenuUI/thisUI/", D = T + "bgContainer/grDailyScroll/grDaily/dailyItem(Clone)";
     const string B = "UI/BundleUI/thisUI", P = "UI/ShopCoinUI/thisUI/pack/lbAmount", O = "UI/OnlineReward/lbTimeOutSide", L = T + "MenuLevel/grShopScroll/grShop/mapItem(Clone)#2/";
