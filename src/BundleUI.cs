@@ -20,7 +20,7 @@ public class BundleUI : GameUI
         lbBundle.text = "Bundle " + bundleId;
         SetSlot(mapSlot, lbMap, sprMap, mapId, "map", GameData.Instance.getLevelName);
         SetSlot(charSlot, lbChar, sprChar, charId, "char", GameData.Instance.getStickName);
-        SetSlot(vehicleSlot, lbVehicle, sprVehicle, vehicleId, "v", GameData.Instance.getVehicleName);
+        SetSlot(vehicleSlot, lbVehicle, sprVehicle, vehicleId, GameData.Instance.vehicleSpritePrefix, GameData.Instance.getVehicleName);
         this.Show();
     }
 

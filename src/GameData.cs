@@ -23,7 +23,7 @@ public class GameData : MonoBehaviour
     public float lastgoal;
     public string const_language_vid = "Video: ";
     public string const_language_dolar = "Dollar: ";
-    public string const_language_items_key_1 = "v";
+    public string vehicleSpritePrefix = "v";
 
     void Awake()
     {

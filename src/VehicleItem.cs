@@ -73,7 +73,7 @@ public partial class VehicleItem : MonoBehaviour
                 break;
         }
 
-        SetSprite(GameData.Instance.const_language_items_key_1);
+        SetSprite(GameData.Instance.vehicleSpritePrefix);
 
         transform.localScale = Vector3.one;
         // The discount needs the sale id to match and the percent to be above 0.
