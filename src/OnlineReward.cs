@@ -102,7 +102,7 @@ public class OnlineReward : MonoBehaviour {
         return 0;
     }
 
-    public void ShowDialog() {
+    public void ShowDiaglog() {
         int index = CheckTime(currentTime);
         int temp = tempOStage.currentstage;
         if (index > temp) {
